@@ -1,0 +1,308 @@
+/*
+ * Sends bytes through a SocketStream and collects the reply as packets. Incoming data reaches
+ * ProcessIncomingData, directly or through ProcessPayload, which feeds the PacketAssembler and
+ * sets state to 1 when the reply is complete or 3 on a MessengerException. ReceivePackets sets
+ * state 2 and calls socket.C() in a loop until the state changes or a deadline passes. It then
+ * drains the assembler into a new PacketQueue and returns state to 0. SendData resets the
+ * assembler, writes, and can wait through ReceivePackets.
+ */
+namespace App.SqlBuilders {
+  internal sealed class MySqlMessenger : MessengerBase {
+    /// <summary>
+    /// Static and shared by all messengers; keeps appending incoming data and draining the
+    /// assembler from interleaving.
+    /// </summary>
+    private static object syncLock = new object();
+    /// <summary>
+    /// Used as 0 after a drain, 2 while waiting, 1 when the reply is complete and 3 when assembly
+    /// failed, as set and tested by ReceivePackets and ProcessIncomingData.
+    /// </summary>
+    private int state;
+    private PacketAssembler assembler;
+    private PacketQueue lastPackets;
+    private ITraceLogger logger;
+    private string wildcard;
+    private SocketStream socket;
+    /// <summary>
+    /// Kept so SetFlushOnWrite knows whether to make the extra socket call.
+    /// </summary>
+    private bool buffered;
+
+
+    public MySqlMessenger(string host,
+                          int port) {
+      socket = new SocketStream(host, port);
+      socket.B(this);
+      assembler = new PacketAssembler();
+      lastPackets = null;
+      wildcard = "*";
+      socket.C("SSLEnabledProtocols=4032");
+    }
+
+    public void SetBuffered(bool value) {
+      buffered = value;
+      socket.E(value);
+      socket.B(this);
+    }
+
+    public void SetHostName(string value) {
+      socket.i(value);
+    }
+
+    public void SetConnectTimeout(int value) {
+      socket.m(value);
+    }
+
+    public void SetLocalAddress(string value) {
+      socket.D(value);
+    }
+
+    public void SetCertificate(string value) {
+      socket.J(value);
+    }
+
+    public void SetKeyStore(string value) {
+      socket.U(value);
+    }
+
+    public void SetProxy(int type,
+                         string host,
+                         string user,
+                         string password) {
+      socket.i(type, host, user, password);
+    }
+
+    public void SetOption(string value) {
+      socket.r(value);
+    }
+
+    public void SetLogger(ITraceLogger value) {
+      socket.S(value);
+    }
+
+    /// <summary>
+    /// Appends under syncLock; an incomplete reply leaves state unchanged, so a waiting
+    /// ReceivePackets keeps looping. socket.o() runs in finally after success, an incomplete reply
+    /// or a caught MessengerException alike, and other exceptions propagate after it.
+    /// </summary>
+    public void ProcessIncomingData(byte[] data, bool isLast) {
+      if (logger != null) {
+        logger.Log(2, "MySqlMessenger", "DataIn");
+        logger.Log(3, "MySqlMessenger", "Length: " + (data == null ? 0 : data.Length));
+      }
+      lock (syncLock) {
+        try {
+          try {
+            if (logger != null) {
+              logger.D(100, "MySqlMessenger.FireDataIn", data, -1);
+            }
+            assembler.Append(data);
+            if (true == assembler.IsComplete()) {
+              state = 1;
+            }
+            else
+            {
+              if (logger != null) {
+                logger.Log(100, "MySqlMessenger.FireDataIn", "Waiting for more");
+              }
+            }
+          }
+          catch (MessengerException ex) {
+            // State 3 ends the wait loop in ReceivePackets without throwing; that call then
+            // returns an empty queue, because it only drains on state 1.
+            state = 3;
+            if (logger != null) {
+              logger.Log(0, "Error: MySqlMessenger.FireDataIn", ErrorMessages.q(ex));
+            }
+          }
+        }
+        finally {
+          socket.o();
+        }
+      }
+    }
+
+    public PacketQueue ReceivePackets() {
+      if (logger != null) {
+        logger.Log(3, "MySqlMessenger", "Receive Timeout: " + socket.J());
+      }
+      // If the reply was already complete before this call (state 1), the wait is skipped.
+      if (state != 1) {
+        state = 2;
+        ReceiveTimer deadline = null;
+        // A timeout of zero or less sets no deadline, so the loop waits until data or an error
+        // changes state. Otherwise the deadline is built from ReceiveTimer.T() and
+        // D(timeoutValue), and the loop throws once p() against the current time is negative.
+        int timeoutValue = socket.J();
+        if (timeoutValue > 0) {
+          deadline = ReceiveTimer.T();
+          deadline.D(timeoutValue);
+        }
+        while (state == 2) {
+          if (deadline != null) {
+            if (deadline.p(ReceiveTimer.T()) < 0) {
+              throw ErrorFactory.J("Receiving", "The operation is timeout.");
+            }
+          }
+          socket.C();
+        }
+      }
+      // A fresh queue is made on every call, so after state 3 the caller gets an empty queue
+      // rather than null, and GetLastPackets reflects the latest call.
+      lastPackets = new PacketQueue(this);
+      if (state == 1) {
+        if (logger != null) {
+          logger.Log(3, "MySqlMessenger", "Receive Begin.");
+        }
+        lock (syncLock) {
+          assembler.DrainTo(lastPackets);
+          if (logger != null && logger.g() >= 3) {
+            foreach (byte[] packet in lastPackets.GetPackets()) {
+              logger.D(3, "MySqlMessenger", packet, -1);
+            }
+          }
+          // Reset inside the lock, so data appended after this drain counts toward a new reply.
+          state = 0;
+        }
+        if (logger != null) {
+          logger.Log(3, "MySqlMessenger", "Receive End.");
+        }
+      }
+      PacketQueue result = lastPackets;
+      return result;
+    }
+
+    public PacketQueue SendData(byte[] data,
+                                bool waitForReply) {
+      // Discards partial or undelivered packets from an earlier exchange before writing, so they
+      // cannot mix into this reply.
+      assembler.Reset();
+      if (logger != null) {
+        logger.Log(3, "MySqlMessenger", "Send Begin.");
+        logger.Log(3, "MySqlMessenger", "Send Data Length: " + data.Length);
+        logger.D(3, "MySqlMessenger", data, -1);
+      }
+      if (logger != null) {
+        logger.Log(3, "MySqlMessenger", "Send Timeout: " + this.GetSocketTimeout());
+      }
+      WriteSocket(data);
+      if (logger != null) {
+        logger.Log(3, "MySqlMessenger", "Sent Length: " + this.GetBytesAvailable());
+      }
+      // Without waiting, null is returned and the reply is left for a later ReceivePackets call.
+      if (true == waitForReply) {
+        if (logger != null) {
+          logger.Log(3, "MySqlMessenger", "Sent Wait Single Reply.");
+        }
+        return ReceivePackets();
+      }
+      else
+      {
+        if (logger != null) {
+          logger.Log(3, "MySqlMessenger", "Send End.");
+        }
+        return null;
+      }
+    }
+
+    public PacketQueue GetLastPackets() {
+      return this.lastPackets;
+    }
+
+    public string GetSocketSetting(string name) {
+      string value = socket.C(name);
+      return value;
+    }
+
+    public void SetSocketValue(string value) {
+      socket.g(value);
+    }
+
+    public void SetSocketFile(string value) {
+      socket.it(value);
+    }
+
+    public void SetSocketBuffer(int value) {
+      socket.iQ(value);
+    }
+
+    public void SetSocketTimeout(int value) {
+      socket.w(value);
+    }
+
+    public void SetSocketNode(string value) {
+      socket.p(value);
+    }
+
+    public void SetSocketAddress(string value) {
+      socket.z(value);
+    }
+
+    public void SetSocketPort(int value) {
+      socket.iE(value);
+    }
+
+    public void SetSocketKey(string value) {
+      socket.ii(value);
+    }
+
+    public void SetSocketPassword(string value) {
+      socket.im(value);
+    }
+
+    public void SetSocketRetries(int value) {
+      socket.iD(value);
+    }
+
+    public void ConfigureSocket(int type, string host, string user, string password) {
+      socket.E(type, host, user, password);
+    }
+
+    /// <summary>
+    /// The branches mirror each other: enabling calls iJ before g(), disabling calls x() before iJ,
+    /// and g() or x() run only in buffered mode.
+    /// </summary>
+    public void SetFlushOnWrite(bool enabled) {
+      if (enabled) {
+        socket.iJ(enabled);
+        if (true == buffered) {
+          socket.g();
+        }
+      }
+      else
+      {
+        if (true == buffered) {
+          socket.x();
+        }
+        socket.iJ(enabled);
+      }
+    }
+
+    public void Flush() {
+      socket.l();
+    }
+
+    public int GetSocketTimeout() {
+      int value = socket.J();
+      return value;
+    }
+
+    public void WriteSocket(byte[] data) {
+      socket.l(data);
+    }
+
+    public int GetBytesAvailable() {
+      int value = socket.q();
+      return value;
+    }
+
+    /// <summary>
+    /// Always returns true; exceptions other than MessengerException still propagate from
+    /// ProcessIncomingData.
+    /// </summary>
+    public bool ProcessPayload(byte[] data) {
+      ProcessIncomingData(data, true);
+      return true;
+    }
+  }
+}

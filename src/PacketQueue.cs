@@ -1,0 +1,63 @@
+/*
+ * First-in, first-out holder for received packets that can refill itself from its MySqlMessenger
+ * when empty.
+ */
+using System.Collections.Generic;
+
+namespace App.SqlBuilders {
+  internal class PacketQueue {
+    private MySqlMessenger messenger;
+    private System.Collections.Generic.LinkedList<byte[]> packets;
+
+
+    public PacketQueue() {
+      packets = new System.Collections.Generic.LinkedList<byte[]>();
+    }
+
+    internal PacketQueue(MySqlMessenger owner) {
+      messenger = owner;
+      packets = new LinkedList<byte[]>();
+    }
+
+    public void Enqueue(byte[] packet) {
+      packets.AddLast(packet);
+    }
+
+    public byte[] Read(bool receive) {
+      byte[] packet = ReadPacket(receive, false);
+      return packet;
+    }
+
+    /// <summary>
+    /// Returns the head packet, removing it unless peek is true. When empty with receive true, it
+    /// adopts the packet list of the queue returned by messenger.ReceivePackets and retries with
+    /// receive false, so a call triggers at most one receive and returns null if nothing arrived.
+    /// Only the internal constructor sets messenger.
+    /// </summary>
+    public byte[] ReadPacket(bool receive,
+                             bool peek) {
+      if (packets.Count > 0) {
+        byte[] first = packets.First.Value;
+        if (!peek) {
+          packets.RemoveFirst();
+        }
+        byte[] result = first;
+        return result;
+      }
+      else if (true == receive) {
+        PacketQueue received = messenger.ReceivePackets();
+        packets = received.packets;
+        return ReadPacket(false, peek);
+      }
+      return null;
+    }
+
+    /// <summary>
+    /// Returns the live list, so changes made through it affect this queue.
+    /// </summary>
+    public System.Collections.Generic.LinkedList<byte[]> GetPackets() {
+      System.Collections.Generic.LinkedList<byte[]> result = packets;
+      return result;
+    }
+  }
+}
