@@ -1,0 +1,34 @@
+/*
+ * Base of the schema cache entries: it keeps the source and default names handed down from the
+ * catalog, the entry's own lookup key, and makes the keys by which names are compared.
+ */
+namespace App.SqlBuilders {
+  internal abstract class CatalogItem {
+    /// <summary>
+    /// Options bit that asks for a fresh read, so the cache must not answer.
+    /// </summary>
+    internal const int BypassCache = 1;
+    internal string a;
+    internal string W;
+    internal string K;
+
+    protected CatalogItem(string sourceName, string defaultName) {
+      a = sourceName;
+      W = defaultName;
+    }
+
+    /// <summary>
+    /// The lookup key of a name: names that differ only in case share one key.
+    /// </summary>
+    internal static string x(string name) {
+      return name == null ? null : name.ToLowerInvariant();
+    }
+
+    /// <summary>
+    /// True when options ask to bypass the cache.
+    /// </summary>
+    internal bool g(int options) {
+      return (options & BypassCache) != 0;
+    }
+  }
+}
