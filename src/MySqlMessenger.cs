@@ -77,6 +77,7 @@ namespace App.SqlBuilders {
     }
 
     public void SetLogger(ITraceLogger value) {
+      logger = value;
       socket.S(value);
     }
 
