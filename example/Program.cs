@@ -11,7 +11,7 @@ using System.Text;
 using App.SqlBuilders;
 
 internal static class Program {
-  private static int Main(string[] args) {
+  internal static int Main(string[] args) {
     MySQLConnectionStringBuilder builder = new MySQLConnectionStringBuilder(args.Length > 0 ? args[0] : "");
     Console.WriteLine("Connection string: " + builder.ConnectionString);
     try {
