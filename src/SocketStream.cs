@@ -19,6 +19,7 @@ namespace App.SqlBuilders {
     private TcpClient client;
     private NetworkStream stream;
     private MemoryStream held = new MemoryStream();
+    private byte[] readBuffer;
     private bool buffered;
     private bool flushOnWrite;
     private int timeout = 30;
@@ -42,13 +43,12 @@ namespace App.SqlBuilders {
       if (!client.Client.Poll(50000, SelectMode.SelectRead)) {
         return;
       }
-      byte[] buffer = new byte[client.ReceiveBufferSize];
-      int count = stream.Read(buffer, 0, buffer.Length);
+      int count = stream.Read(readBuffer, 0, readBuffer.Length);
       if (count == 0) {
         throw ErrorFactory.J("Receiving", "The connection was closed by the server.");
       }
       byte[] data = new byte[count];
-      Array.Copy(buffer, data, count);
+      Array.Copy(readBuffer, data, count);
       receiver.ProcessPayload(data);
     }
 
@@ -204,6 +204,7 @@ namespace App.SqlBuilders {
           candidate.EndConnect(pending);
           client = candidate;
           stream = client.GetStream();
+          readBuffer = new byte[client.ReceiveBufferSize];
           return;
         }
         catch (SocketException ex) {
