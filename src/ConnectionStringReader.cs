@@ -16,7 +16,10 @@ namespace App.SqlBuilders {
     private int position;
 
     public ConnectionStringReader(string text) {
-      this.text = text ?? "";
+      if (text == null) {
+        text = "";
+      }
+      this.text = text;
     }
 
     /// <summary>
@@ -36,7 +39,10 @@ namespace App.SqlBuilders {
         }
         position++;
         if (key.Length > 0) {
-          return new ConnectionStringPair { Key = key, Value = value };
+          ConnectionStringPair pair = new ConnectionStringPair();
+          pair.Key = key;
+          pair.Value = value;
+          return pair;
         }
       }
       return null;

@@ -15,7 +15,11 @@ namespace App.SqlBuilders {
     /// A later Set of the same key, in any case, replaces the earlier one; a null value drops it.
     /// </summary>
     public void Set(string key, string value) {
-      pairs.RemoveAll(pair => string.Equals(pair.Key, key, StringComparison.OrdinalIgnoreCase));
+      for (int i = pairs.Count - 1; i >= 0; i--) {
+        if (string.Equals(pairs[i].Key, key, StringComparison.OrdinalIgnoreCase)) {
+          pairs.RemoveAt(i);
+        }
+      }
       if (value != null) {
         pairs.Add(new KeyValuePair<string, string>(key, value));
       }

@@ -41,7 +41,11 @@ namespace App.SqlBuilders {
     }
 
     public KeyCursor i() {
-      return new KeyCursor(keys.ConvertAll(key => (object)key));
+      List<object> copy = new List<object>();
+      foreach (TKey key in keys) {
+        copy.Add(key);
+      }
+      return new KeyCursor(copy);
     }
   }
 

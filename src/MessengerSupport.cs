@@ -58,7 +58,9 @@ namespace App.SqlBuilders {
     private DateTime time;
 
     public static ReceiveTimer T() {
-      return new ReceiveTimer { time = DateTime.UtcNow };
+      ReceiveTimer timer = new ReceiveTimer();
+      timer.time = DateTime.UtcNow;
+      return timer;
     }
 
     public void D(int seconds) {

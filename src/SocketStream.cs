@@ -22,7 +22,6 @@ namespace App.SqlBuilders {
     private byte[] readBuffer;
     private bool buffered;
     private bool flushOnWrite;
-    private int timeout = 30;
     private int lastSent;
 
     public SocketStream(string host, int port) {
@@ -106,12 +105,14 @@ namespace App.SqlBuilders {
       l();
     }
 
+    /// <summary>
+    /// The "Timeout" setting in seconds, 30 when it is not set.
+    /// </summary>
     public int J() {
-      return timeout;
+      return GetInt("Timeout", 30);
     }
 
     public void w(int seconds) {
-      timeout = seconds;
       Set("Timeout", seconds);
     }
 
@@ -133,21 +134,65 @@ namespace App.SqlBuilders {
       return value;
     }
 
-    public void i(string value) { Set("HostName", value); }
-    public void m(int value) { Set("ConnectTimeout", value); }
-    public void D(string value) { Set("LocalAddress", value); }
-    public void J(string value) { Set("Certificate", value); }
-    public void U(string value) { Set("KeyStore", value); }
-    public void r(string value) { C(value); }
-    public void g(string value) { Set("Value", value); }
-    public void it(string value) { Set("SocketFile", value); }
-    public void iQ(int value) { Set("BufferSize", value); }
-    public void p(string value) { Set("Node", value); }
-    public void z(string value) { Set("Address", value); }
-    public void iE(int value) { Set("Port", value); }
-    public void ii(string value) { Set("Key", value); }
-    public void im(string value) { Set("Password", value); }
-    public void iD(int value) { Set("Retries", value); }
+    public void i(string value) {
+      Set("HostName", value);
+    }
+
+    public void m(int value) {
+      Set("ConnectTimeout", value);
+    }
+
+    public void D(string value) {
+      Set("LocalAddress", value);
+    }
+
+    public void J(string value) {
+      Set("Certificate", value);
+    }
+
+    public void U(string value) {
+      Set("KeyStore", value);
+    }
+
+    public void r(string value) {
+      C(value);
+    }
+
+    public void g(string value) {
+      Set("Value", value);
+    }
+
+    public void it(string value) {
+      Set("SocketFile", value);
+    }
+
+    public void iQ(int value) {
+      Set("BufferSize", value);
+    }
+
+    public void p(string value) {
+      Set("Node", value);
+    }
+
+    public void z(string value) {
+      Set("Address", value);
+    }
+
+    public void iE(int value) {
+      Set("Port", value);
+    }
+
+    public void ii(string value) {
+      Set("Key", value);
+    }
+
+    public void im(string value) {
+      Set("Password", value);
+    }
+
+    public void iD(int value) {
+      Set("Retries", value);
+    }
 
     public void E(int type, string host, string user, string password) {
       SetProxy("Firewall", type, host, user, password);
@@ -198,7 +243,9 @@ namespace App.SqlBuilders {
           }
           candidate.ReceiveBufferSize = GetInt("BufferSize", candidate.ReceiveBufferSize);
           IAsyncResult pending = candidate.BeginConnect(host, port, null, null);
-          if (!pending.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(GetInt("ConnectTimeout", timeout)))) {
+          // A timeout of zero or less sets no deadline, as in MySqlMessenger.ReceivePackets.
+          int seconds = GetInt("ConnectTimeout", J());
+          if (seconds > 0 && !pending.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(seconds))) {
             throw new SocketException((int)SocketError.TimedOut);
           }
           candidate.EndConnect(pending);

@@ -38,6 +38,15 @@ public class MessengerTests {
   }
 
   [Fact]
+  public void ATimeoutOfZeroWaitsForTheGreeting() {
+    MySqlMessenger messenger = Open();
+    messenger.SetSocketTimeout(0);
+    Assert.Equal(10, messenger.ReceivePackets().Read(false)[4]);
+    messenger.SetOption("Timeout=5");
+    Assert.Equal(5, messenger.GetSocketTimeout());
+  }
+
+  [Fact]
   public void APortWithoutServerFails() {
     var messenger = new MySqlMessenger("127.0.0.1", 1);
     Assert.Throws<MessengerException>(() => messenger.ReceivePackets());
