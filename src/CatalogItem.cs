@@ -18,10 +18,11 @@ namespace App.SqlBuilders {
     }
 
     /// <summary>
-    /// The lookup key of a name: names that differ only in case share one key.
+    /// The lookup key of a name: names that differ only in case share one key, and a missing name
+    /// (a MySQL database has no schema level) has the empty key.
     /// </summary>
     internal static string x(string name) {
-      return name == null ? null : name.ToLowerInvariant();
+      return name == null ? "" : name.ToLowerInvariant();
     }
 
     /// <summary>

@@ -559,7 +559,7 @@ namespace App.SqlBuilders {
         public void AddSchema(EvdeFen.Sql.SchemaInfo schemaInfo) {
             string schemaName = schemaInfo.GetSchemaName();
             string text = CatalogItem.x(schemaName);
-            bool flag = !this.schemas.ContainsKey(schemaName);
+            bool flag = !this.schemas.ContainsKey(text);
             if (flag) {
                 this.schemas.U(text, new SchemaEntry(schemaInfo, base.a, base.W));
             }

@@ -50,6 +50,19 @@ public class SchemaCatalogTests {
   }
 
   [Fact]
+  public void ASchemaWithoutANameIsAddedAndFound() {
+    var catalog = new SchemaCatalog("src", "def");
+    catalog.RegisterDatabases(new[] { "shop" });
+    DatabaseEntry shop = catalog.GetOrAddDatabase("shop");
+    shop.AddSchema(new SchemaInfo("shop", null, null));
+    shop.GetOrAddSchema(null).AddTable(new TableInfo("Orders"));
+    Assert.Equal(1, shop.GetSchemaEntries().y());
+    Assert.Null(catalog.GetTables("shop", null, "orders", 0));
+    shop.State = 3;
+    Assert.Equal("Orders", catalog.GetTables("shop", null, "orders", 0).Single().GetTableName());
+  }
+
+  [Fact]
   public void RegisteringADatabaseAgainStartsItAfresh() {
     SchemaCatalog catalog = Catalog();
     catalog.RegisterDatabases(new[] { "SALES" });
