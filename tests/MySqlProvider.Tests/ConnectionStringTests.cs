@@ -15,6 +15,10 @@ public class ConnectionStringTests {
     Assert.Equal("BOOLEAN", builder["fulltextsearchmode"]);
     Assert.Equal("password=\"a;b'c\";port=3307;server=db1;user=bob;use ssl=True;fulltextsearchmode=BOOLEAN", builder.ConnectionString);
     Assert.Equal("a;b'c", new MySQLConnectionStringBuilder(builder.ConnectionString).Password);
+    builder.ConnectionString = "Database=shop";
+    Assert.Equal("database=shop", builder.ConnectionString);
+    builder.Clear();
+    Assert.Equal("", builder.ConnectionString);
   }
 
   [Fact]

@@ -934,11 +934,12 @@ namespace System.Data.CData.MySQL {
 		}
 
 		/// <summary>
-		/// Resets every typed field to the default its DefaultValue attribute shows and drops the
-		/// hidden-option dictionary. Entries already written to the base store are not removed
-		/// here, so ShouldSerialize still reports them.
+		/// Empties the base store, resets every typed field to the default its DefaultValue
+		/// attribute shows and drops the hidden-option dictionary, so ShouldSerialize reports no
+		/// option until it is set again.
 		/// </summary>
 		public override void Clear() {
+			base.Clear();
 			_ConnectionLifeTime = "0";
 			_Database = "";
 			_FirewallPassword = "";
