@@ -73,7 +73,7 @@ namespace App.SqlBuilders {
           AddCharset("dec8", "latin1", 1252, 1);
           AddCharset("dos", "ibm437", 437, 1);
           AddCharset("estonia", "iso-8859-13", 28603, 1);
-          AddCharset("euc_kr", "euc-kr", 51949, 1);
+          AddCharset("euc_kr", "euc-kr", 51949, 2);
           AddCharset("eucjpms", "EUC-JP", 51932, 3);
           AddCharset("euckr", "euc-kr", 51949, 2);
           AddCharset("gb2312", "gb2312", 936, 2);

@@ -3,8 +3,9 @@
  * ProcessIncomingData, directly or through ProcessPayload, which feeds the PacketAssembler and
  * sets state to 1 when the reply is complete or 3 on a MessengerException. ReceivePackets sets
  * state 2 and calls socket.C() in a loop until the state changes or a deadline passes. It then
- * drains the assembler into a new PacketQueue and returns state to 0. SendData resets the
- * assembler, writes, and can wait through ReceivePackets.
+ * drains the assembler into a new PacketQueue and returns state to 0, or throws the kept
+ * exception on state 3. SendData resets the assembler and the state, writes, and can wait
+ * through ReceivePackets.
  */
 namespace App.SqlBuilders {
   internal sealed class MySqlMessenger : MessengerBase {
@@ -21,6 +22,7 @@ namespace App.SqlBuilders {
     private PacketAssembler assembler;
     private PacketQueue lastPackets;
     private ITraceLogger logger;
+    private MessengerException error;
     private string wildcard;
     private SocketStream socket;
     /// <summary>
@@ -109,8 +111,8 @@ namespace App.SqlBuilders {
             }
           }
           catch (MessengerException ex) {
-            // State 3 ends the wait loop in ReceivePackets without throwing; that call then
-            // returns an empty queue, because it only drains on state 1.
+            // State 3 ends the wait loop in ReceivePackets, which then throws ex.
+            error = ex;
             state = 3;
             if (logger != null) {
               logger.Log(0, "Error: MySqlMessenger.FireDataIn", ErrorMessages.q(ex));
@@ -148,8 +150,10 @@ namespace App.SqlBuilders {
           socket.C();
         }
       }
-      // A fresh queue is made on every call, so after state 3 the caller gets an empty queue
-      // rather than null, and GetLastPackets reflects the latest call.
+      if (state == 3) {
+        throw error;
+      }
+      // A fresh queue is made on every call, so GetLastPackets reflects the latest call.
       lastPackets = new PacketQueue(this);
       if (state == 1) {
         if (logger != null) {
@@ -176,8 +180,9 @@ namespace App.SqlBuilders {
     public PacketQueue SendData(byte[] data,
                                 bool waitForReply) {
       // Discards partial or undelivered packets from an earlier exchange before writing, so they
-      // cannot mix into this reply.
+      // cannot mix into this reply, and makes ReceivePackets wait for it.
       assembler.Reset();
+      state = 0;
       if (logger != null) {
         logger.Log(3, "MySqlMessenger", "Send Begin.");
         logger.Log(3, "MySqlMessenger", "Send Data Length: " + data.Length);
