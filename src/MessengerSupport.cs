@@ -18,12 +18,12 @@ namespace App.SqlBuilders {
     /// <summary>
     /// Logs data; a length of -1 means all of it.
     /// </summary>
-    void D(int level, string source, byte[] data, int length);
+    void LogData(int level, string source, byte[] data, int length);
 
     /// <summary>
     /// The level up to which messages are logged.
     /// </summary>
-    int g();
+    int GetLevel();
   }
 
   internal class MessengerException : Exception {
@@ -36,17 +36,11 @@ namespace App.SqlBuilders {
     }
   }
 
-  internal static class ErrorMessages {
-    public static string q(Exception ex) {
-      return ex.Message;
-    }
-  }
-
   internal static class ErrorFactory {
     /// <summary>
     /// The exception for a failure while doing action, for the caller to throw.
     /// </summary>
-    public static MessengerException J(string action, string message) {
+    public static MessengerException Create(string action, string message) {
       return new MessengerException(action + ": " + message);
     }
   }
@@ -57,39 +51,27 @@ namespace App.SqlBuilders {
   internal sealed class ReceiveTimer {
     private DateTime time;
 
-    public static ReceiveTimer T() {
+    public static ReceiveTimer Now() {
       ReceiveTimer timer = new ReceiveTimer();
       timer.time = DateTime.UtcNow;
       return timer;
     }
 
-    public void D(int seconds) {
+    public void AddSeconds(int seconds) {
       time = time.AddSeconds(seconds);
     }
 
     /// <summary>
     /// Negative when this is before other, zero when equal, positive when after.
     /// </summary>
-    public int p(ReceiveTimer other) {
+    public int CompareTo(ReceiveTimer other) {
       return time.CompareTo(other.time);
     }
   }
 
   internal sealed class ByteStream : MemoryStream {
-    public int r() {
-      return (int)Length;
-    }
-
-    public void Rb(byte[] data) {
+    public void Write(byte[] data) {
       Write(data, 0, data.Length);
-    }
-
-    public byte[] i() {
-      return ToArray();
-    }
-
-    public void aX(byte[] data, int offset, int count) {
-      Write(data, offset, count);
     }
   }
 }

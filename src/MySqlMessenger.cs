@@ -2,7 +2,7 @@
  * Sends bytes through a SocketStream and collects the reply as packets. Incoming data reaches
  * ProcessIncomingData, directly or through ProcessPayload, which feeds the PacketAssembler and
  * sets state to 1 when the reply is complete or 3 on a MessengerException. ReceivePackets sets
- * state 2 and calls socket.C() in a loop until the state changes or a deadline passes. It then
+ * state 2 and calls socket.Receive() in a loop until the state changes or a deadline passes. It then
  * drains the assembler into a new PacketQueue and returns state to 0, or throws the kept
  * exception on state 3. SendData resets the assembler and the state, writes, and can wait
  * through ReceivePackets.
@@ -34,58 +34,58 @@ namespace App.SqlBuilders {
     public MySqlMessenger(string host,
                           int port) {
       socket = new SocketStream(host, port);
-      socket.B(this);
+      socket.SetReceiver(this);
       assembler = new PacketAssembler();
       lastPackets = null;
       wildcard = "*";
-      socket.C("SSLEnabledProtocols=4032");
+      socket.Config("SSLEnabledProtocols=4032");
     }
 
     public void SetBuffered(bool value) {
       buffered = value;
-      socket.E(value);
-      socket.B(this);
+      socket.SetBuffered(value);
+      socket.SetReceiver(this);
     }
 
     public void SetHostName(string value) {
-      socket.i(value);
+      socket.SetHostName(value);
     }
 
     public void SetConnectTimeout(int value) {
-      socket.m(value);
+      socket.SetConnectTimeout(value);
     }
 
     public void SetLocalAddress(string value) {
-      socket.D(value);
+      socket.SetLocalAddress(value);
     }
 
     public void SetCertificate(string value) {
-      socket.J(value);
+      socket.SetCertificate(value);
     }
 
     public void SetKeyStore(string value) {
-      socket.U(value);
+      socket.SetKeyStore(value);
     }
 
     public void SetProxy(int type,
                          string host,
                          string user,
                          string password) {
-      socket.i(type, host, user, password);
+      socket.SetProxy(type, host, user, password);
     }
 
     public void SetOption(string value) {
-      socket.r(value);
+      socket.Config(value);
     }
 
     public void SetLogger(ITraceLogger value) {
       logger = value;
-      socket.S(value);
+      socket.SetLogger(value);
     }
 
     /// <summary>
     /// Appends under syncLock; an incomplete reply leaves state unchanged, so a waiting
-    /// ReceivePackets keeps looping. socket.o() runs in finally after success, an incomplete reply
+    /// ReceivePackets keeps looping. socket.ReleaseBatch() runs in finally after success, an incomplete reply
     /// or a caught MessengerException alike, and other exceptions propagate after it.
     /// </summary>
     public void ProcessIncomingData(byte[] data, bool isLast) {
@@ -97,7 +97,7 @@ namespace App.SqlBuilders {
         try {
           try {
             if (logger != null) {
-              logger.D(100, "MySqlMessenger.FireDataIn", data, -1);
+              logger.LogData(100, "MySqlMessenger.FireDataIn", data, -1);
             }
             assembler.Append(data);
             if (true == assembler.IsComplete()) {
@@ -115,39 +115,39 @@ namespace App.SqlBuilders {
             error = ex;
             state = 3;
             if (logger != null) {
-              logger.Log(0, "Error: MySqlMessenger.FireDataIn", ErrorMessages.q(ex));
+              logger.Log(0, "Error: MySqlMessenger.FireDataIn", ex.Message);
             }
           }
         }
         finally {
-          socket.o();
+          socket.ReleaseBatch();
         }
       }
     }
 
     public PacketQueue ReceivePackets() {
       if (logger != null) {
-        logger.Log(3, "MySqlMessenger", "Receive Timeout: " + socket.J());
+        logger.Log(3, "MySqlMessenger", "Receive Timeout: " + socket.GetTimeout());
       }
       // If the reply was already complete before this call (state 1), the wait is skipped.
       if (state != 1) {
         state = 2;
         ReceiveTimer deadline = null;
         // A timeout of zero or less sets no deadline, so the loop waits until data or an error
-        // changes state. Otherwise the deadline is built from ReceiveTimer.T() and
-        // D(timeoutValue), and the loop throws once p() against the current time is negative.
-        int timeoutValue = socket.J();
+        // changes state. Otherwise the deadline is built from ReceiveTimer.Now() and
+        // AddSeconds(timeoutValue), and the loop throws once CompareTo against the current time is negative.
+        int timeoutValue = socket.GetTimeout();
         if (timeoutValue > 0) {
-          deadline = ReceiveTimer.T();
-          deadline.D(timeoutValue);
+          deadline = ReceiveTimer.Now();
+          deadline.AddSeconds(timeoutValue);
         }
         while (state == 2) {
           if (deadline != null) {
-            if (deadline.p(ReceiveTimer.T()) < 0) {
-              throw ErrorFactory.J("Receiving", "The operation is timeout.");
+            if (deadline.CompareTo(ReceiveTimer.Now()) < 0) {
+              throw ErrorFactory.Create("Receiving", "The operation is timeout.");
             }
           }
-          socket.C();
+          socket.Receive();
         }
       }
       if (state == 3) {
@@ -161,9 +161,9 @@ namespace App.SqlBuilders {
         }
         lock (syncLock) {
           assembler.DrainTo(lastPackets);
-          if (logger != null && logger.g() >= 3) {
+          if (logger != null && logger.GetLevel() >= 3) {
             foreach (byte[] packet in lastPackets.GetPackets()) {
-              logger.D(3, "MySqlMessenger", packet, -1);
+              logger.LogData(3, "MySqlMessenger", packet, -1);
             }
           }
           // Reset inside the lock, so data appended after this drain counts toward a new reply.
@@ -186,14 +186,14 @@ namespace App.SqlBuilders {
       if (logger != null) {
         logger.Log(3, "MySqlMessenger", "Send Begin.");
         logger.Log(3, "MySqlMessenger", "Send Data Length: " + data.Length);
-        logger.D(3, "MySqlMessenger", data, -1);
+        logger.LogData(3, "MySqlMessenger", data, -1);
       }
       if (logger != null) {
         logger.Log(3, "MySqlMessenger", "Send Timeout: " + this.GetSocketTimeout());
       }
       WriteSocket(data);
       if (logger != null) {
-        logger.Log(3, "MySqlMessenger", "Sent Length: " + this.GetBytesAvailable());
+        logger.Log(3, "MySqlMessenger", "Sent Length: " + this.GetSentLength());
       }
       // Without waiting, null is returned and the reply is left for a later ReceivePackets call.
       if (true == waitForReply) {
@@ -216,89 +216,89 @@ namespace App.SqlBuilders {
     }
 
     public string GetSocketSetting(string name) {
-      string value = socket.C(name);
+      string value = socket.Config(name);
       return value;
     }
 
     public void SetSocketValue(string value) {
-      socket.g(value);
+      socket.SetValue(value);
     }
 
     public void SetSocketFile(string value) {
-      socket.it(value);
+      socket.SetSocketFile(value);
     }
 
     public void SetSocketBuffer(int value) {
-      socket.iQ(value);
+      socket.SetBufferSize(value);
     }
 
     public void SetSocketTimeout(int value) {
-      socket.w(value);
+      socket.SetTimeout(value);
     }
 
     public void SetSocketNode(string value) {
-      socket.p(value);
+      socket.SetNode(value);
     }
 
     public void SetSocketAddress(string value) {
-      socket.z(value);
+      socket.SetAddress(value);
     }
 
     public void SetSocketPort(int value) {
-      socket.iE(value);
+      socket.SetPort(value);
     }
 
     public void SetSocketKey(string value) {
-      socket.ii(value);
+      socket.SetKey(value);
     }
 
     public void SetSocketPassword(string value) {
-      socket.im(value);
+      socket.SetPassword(value);
     }
 
     public void SetSocketRetries(int value) {
-      socket.iD(value);
+      socket.SetRetries(value);
     }
 
     public void ConfigureSocket(int type, string host, string user, string password) {
-      socket.E(type, host, user, password);
+      socket.SetFirewall(type, host, user, password);
     }
 
     /// <summary>
-    /// The branches mirror each other: enabling calls iJ before g(), disabling calls x() before iJ,
-    /// and g() or x() run only in buffered mode.
+    /// The branches mirror each other: enabling calls SetFlushOnWrite before Flush, disabling calls Flush before SetFlushOnWrite,
+    /// and Flush runs only in buffered mode.
     /// </summary>
     public void SetFlushOnWrite(bool enabled) {
       if (enabled) {
-        socket.iJ(enabled);
+        socket.SetFlushOnWrite(enabled);
         if (true == buffered) {
-          socket.g();
+          socket.Flush();
         }
       }
       else
       {
         if (true == buffered) {
-          socket.x();
+          socket.Flush();
         }
-        socket.iJ(enabled);
+        socket.SetFlushOnWrite(enabled);
       }
     }
 
     public void Flush() {
-      socket.l();
+      socket.Flush();
     }
 
     public int GetSocketTimeout() {
-      int value = socket.J();
+      int value = socket.GetTimeout();
       return value;
     }
 
     public void WriteSocket(byte[] data) {
-      socket.l(data);
+      socket.Write(data);
     }
 
-    public int GetBytesAvailable() {
-      int value = socket.q();
+    public int GetSentLength() {
+      int value = socket.GetSentLength();
       return value;
     }
 

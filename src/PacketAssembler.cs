@@ -28,17 +28,17 @@ namespace App.SqlBuilders {
         if (this.packets == null) {
           this.packets = new ChunkList<byte[]>();
         }
-        // When a partial packet is held, the data scanned below comes from buffer.i() after
-        // buffer.Rb(data), and buffer restarts; an IOException there is rethrown as
+        // When a partial packet is held, the data scanned below comes from buffer.ToArray() after
+        // buffer.Write(data), and buffer restarts; an IOException there is rethrown as
         // ProtocolException.
-        if (buffer.r() > 0) {
+        if (buffer.Length > 0) {
           try {
-            buffer.Rb(data);
+            buffer.Write(data);
           }
           catch (System.IO.IOException ex) {
-            throw new ProtocolException(ErrorMessages.q(ex));
+            throw new ProtocolException(ex.Message);
           }
-          data = buffer.i();
+          data = buffer.ToArray();
           buffer = new ByteStream();
         }
         for (offset = 0; offset < data.Length; ) {
@@ -55,22 +55,22 @@ namespace App.SqlBuilders {
             length = ((high << 16) | (middle << 8) | low) + 3 + 1;
           }
           if (length == -1) {
-            buffer.aX(data, offset, remaining);
+            buffer.Write(data, offset, remaining);
             break;
           }
           // If the whole packet fits, it is queued and the scan continues at the next header;
           // otherwise the rest is kept and expectedLength records the full size still awaited.
           if (length <= remaining) {
-            buffer.aX(data, offset, length);
+            buffer.Write(data, offset, length);
             offset += length;
-            this.packets.Add(buffer.i());
+            this.packets.Add(buffer.ToArray());
             expectedLength = -1;
             buffer = new ByteStream();
           }
           else
           {
             expectedLength = length;
-            buffer.aX(data, offset, remaining);
+            buffer.Write(data, offset, remaining);
             break;
           }
         }
@@ -80,7 +80,7 @@ namespace App.SqlBuilders {
 
     /// <summary>
     /// False before the first Append or after Reset, and true when no length is pending. While a
-    /// length is pending it is true only once buffer.r() equals it, and an r() above it throws.
+    /// length is pending it is true only once buffer.Length equals it, and a Length above it throws.
     /// </summary>
     public bool IsComplete() {
       lock (syncLock) {
@@ -88,13 +88,13 @@ namespace App.SqlBuilders {
           if (expectedLength == -1) {
             return true;
           }
-          if (buffer.r() < expectedLength) {
+          if (buffer.Length < expectedLength) {
             return false;
           }
-          if (buffer.r() == expectedLength) {
+          if (buffer.Length == expectedLength) {
             return true;
           }
-          throw ErrorFactory.J("readyException", "Invalid packet size.");
+          throw ErrorFactory.Create("readyException", "Invalid packet size.");
         }
         return false;
       }
@@ -106,8 +106,8 @@ namespace App.SqlBuilders {
     /// </summary>
     public void DrainTo(PacketQueue queue) {
       if (this.packets != null) {
-        for (int index = 0; index < this.packets.y(); index++) {
-          queue.Enqueue(this.packets.kj(index));
+        for (int index = 0; index < this.packets.Count; index++) {
+          queue.Enqueue(this.packets[index]);
         }
         this.packets.Clear();
       }

@@ -37,13 +37,6 @@ namespace App.SqlBuilders {
   }
 
   internal sealed class ChunkList<T> : List<T> {
-    public int y() {
-      return Count;
-    }
-
-    public T kj(int index) {
-      return this[index];
-    }
   }
 
   internal sealed class ItemList<T> : List<T> {

@@ -29,7 +29,7 @@ namespace App.SqlBuilders {
       Set("Port", port);
     }
 
-    public void B(MySqlMessenger messenger) {
+    public void SetReceiver(MySqlMessenger messenger) {
       receiver = messenger;
     }
 
@@ -37,14 +37,14 @@ namespace App.SqlBuilders {
     /// Connects when needed, then hands what has arrived to the messenger, or waits briefly
     /// when nothing has.
     /// </summary>
-    public void C() {
+    public void Receive() {
       Connect();
       if (!client.Client.Poll(50000, SelectMode.SelectRead)) {
         return;
       }
       int count = stream.Read(readBuffer, 0, readBuffer.Length);
       if (count == 0) {
-        throw ErrorFactory.J("Receiving", "The connection was closed by the server.");
+        throw ErrorFactory.Create("Receiving", "The connection was closed by the server.");
       }
       byte[] data = new byte[count];
       Array.Copy(readBuffer, data, count);
@@ -55,23 +55,23 @@ namespace App.SqlBuilders {
     /// Called by the messenger after each batch; each batch is its own array, so nothing is
     /// released here.
     /// </summary>
-    public void o() {
+    public void ReleaseBatch() {
     }
 
     /// <summary>
     /// Writes data, or holds it in buffered mode unless every write is flushed.
     /// </summary>
-    public void l(byte[] data) {
+    public void Write(byte[] data) {
       held.Write(data, 0, data.Length);
       if (!buffered || flushOnWrite) {
-        l();
+        Flush();
       }
     }
 
     /// <summary>
     /// Sends what is held.
     /// </summary>
-    public void l() {
+    public void Flush() {
       Connect();
       byte[] data = held.ToArray();
       held.SetLength(0);
@@ -83,47 +83,33 @@ namespace App.SqlBuilders {
       }
     }
 
-    public void E(bool value) {
+    public void SetBuffered(bool value) {
       buffered = value;
     }
 
-    public void iJ(bool value) {
+    public void SetFlushOnWrite(bool value) {
       flushOnWrite = value;
-    }
-
-    /// <summary>
-    /// Sends what is held, now that each write goes out at once.
-    /// </summary>
-    public void g() {
-      l();
-    }
-
-    /// <summary>
-    /// Sends what is held before writes start to be held.
-    /// </summary>
-    public void x() {
-      l();
     }
 
     /// <summary>
     /// The "Timeout" setting in seconds, 30 when it is not set.
     /// </summary>
-    public int J() {
+    public int GetTimeout() {
       return GetInt("Timeout", 30);
     }
 
-    public void w(int seconds) {
+    public void SetTimeout(int seconds) {
       Set("Timeout", seconds);
     }
 
-    public int q() {
+    public int GetSentLength() {
       return lastSent;
     }
 
     /// <summary>
     /// "name=value" sets an option and returns null; a plain name returns that setting, or null.
     /// </summary>
-    public string C(string text) {
+    public string Config(string text) {
       int equals = text.IndexOf('=');
       if (equals >= 0) {
         settings[text.Substring(0, equals).Trim()] = text.Substring(equals + 1).Trim();
@@ -134,79 +120,75 @@ namespace App.SqlBuilders {
       return value;
     }
 
-    public void i(string value) {
+    public void SetHostName(string value) {
       Set("HostName", value);
     }
 
-    public void m(int value) {
+    public void SetConnectTimeout(int value) {
       Set("ConnectTimeout", value);
     }
 
-    public void D(string value) {
+    public void SetLocalAddress(string value) {
       Set("LocalAddress", value);
     }
 
-    public void J(string value) {
+    public void SetCertificate(string value) {
       Set("Certificate", value);
     }
 
-    public void U(string value) {
+    public void SetKeyStore(string value) {
       Set("KeyStore", value);
     }
 
-    public void r(string value) {
-      C(value);
-    }
-
-    public void g(string value) {
+    public void SetValue(string value) {
       Set("Value", value);
     }
 
-    public void it(string value) {
+    public void SetSocketFile(string value) {
       Set("SocketFile", value);
     }
 
-    public void iQ(int value) {
+    public void SetBufferSize(int value) {
       Set("BufferSize", value);
     }
 
-    public void p(string value) {
+    public void SetNode(string value) {
       Set("Node", value);
     }
 
-    public void z(string value) {
+    public void SetAddress(string value) {
       Set("Address", value);
     }
 
-    public void iE(int value) {
+    public void SetPort(int value) {
       Set("Port", value);
     }
 
-    public void ii(string value) {
+    public void SetKey(string value) {
       Set("Key", value);
     }
 
-    public void im(string value) {
+    public void SetPassword(string value) {
       Set("Password", value);
     }
 
-    public void iD(int value) {
+    public void SetRetries(int value) {
       Set("Retries", value);
     }
 
-    public void E(int type, string host, string user, string password) {
-      SetProxy("Firewall", type, host, user, password);
+    public void SetFirewall(int type, string host, string user, string password) {
+      SetProxySettings("Firewall", type, host, user, password);
     }
 
-    public void i(int type, string host, string user, string password) {
-      SetProxy("Proxy", type, host, user, password);
+    public void SetProxy(int type, string host, string user, string password) {
+      SetProxySettings("Proxy", type, host, user, password);
     }
 
-    public void S(ITraceLogger value) {
+    public void SetLogger(ITraceLogger value) {
       logger = value;
     }
 
-    private void SetProxy(string prefix, int type, string host, string user, string password) {
+    private void SetProxySettings(string prefix, int type, string host, string user, string password) {
       Set(prefix + "Type", type);
       Set(prefix + "Host", host);
       Set(prefix + "User", user);
@@ -218,7 +200,7 @@ namespace App.SqlBuilders {
     }
 
     private int GetInt(string name, int fallback) {
-      string value = C(name);
+      string value = Config(name);
       return string.IsNullOrEmpty(value) ? fallback : int.Parse(value, CultureInfo.InvariantCulture);
     }
 
@@ -230,7 +212,7 @@ namespace App.SqlBuilders {
       if (client != null) {
         return;
       }
-      string host = C("HostName");
+      string host = Config("HostName");
       int port = GetInt("Port", 3306);
       if (logger != null) {
         logger.Log(2, "SocketStream", "Connecting to " + host + ":" + port);
@@ -238,13 +220,13 @@ namespace App.SqlBuilders {
       for (int attempt = 0; ; attempt++) {
         TcpClient candidate = new TcpClient();
         try {
-          if (!string.IsNullOrEmpty(C("LocalAddress"))) {
-            candidate.Client.Bind(new IPEndPoint(IPAddress.Parse(C("LocalAddress")), 0));
+          if (!string.IsNullOrEmpty(Config("LocalAddress"))) {
+            candidate.Client.Bind(new IPEndPoint(IPAddress.Parse(Config("LocalAddress")), 0));
           }
           candidate.ReceiveBufferSize = GetInt("BufferSize", candidate.ReceiveBufferSize);
           IAsyncResult pending = candidate.BeginConnect(host, port, null, null);
           // A timeout of zero or less sets no deadline, as in MySqlMessenger.ReceivePackets.
-          int seconds = GetInt("ConnectTimeout", J());
+          int seconds = GetInt("ConnectTimeout", GetTimeout());
           if (seconds > 0 && !pending.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(seconds))) {
             throw new SocketException((int)SocketError.TimedOut);
           }
@@ -257,7 +239,7 @@ namespace App.SqlBuilders {
         catch (SocketException ex) {
           candidate.Close();
           if (attempt >= GetInt("Retries", 0)) {
-            throw ErrorFactory.J("Connecting", ex.Message);
+            throw ErrorFactory.Create("Connecting", ex.Message);
           }
         }
       }

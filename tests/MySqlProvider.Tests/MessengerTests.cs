@@ -75,8 +75,8 @@ public class MessengerTests {
   private sealed class Logger : ITraceLogger {
     public List<string> Lines = new List<string>();
     public void Log(int level, string source, string message) { Lines.Add(message); }
-    public void D(int level, string source, byte[] data, int length) { }
-    public int g() { return 3; }
+    public void LogData(int level, string source, byte[] data, int length) { }
+    public int GetLevel() { return 3; }
   }
 }
 
