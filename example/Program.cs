@@ -46,7 +46,7 @@ internal static class Program {
         }
       }
       CharsetInfo known = map.GetCharsetById(charset);
-      Console.WriteLine("Character set: " + map.FindCollationName(charset) + " (" + (known == null ? "no .NET encoding in the table" : known.g().WebName) + ")");
+      Console.WriteLine("Character set: " + map.FindCollationName(charset) + " (" + (known == null ? "no .NET encoding in the table" : known.GetEncoding().WebName) + ")");
       return 0;
     } catch (MessengerException ex) {
       Console.WriteLine("Error: " + ex.Message);

@@ -12,7 +12,7 @@ namespace App.SqlBuilders {
     private int codePage;
     private int maxBytes;
 
-    public void x(string name, string encodingName, int codePage, int maxBytes) {
+    public void Set(string name, string encodingName, int codePage, int maxBytes) {
       this.name = name;
       this.encodingName = encodingName;
       this.codePage = codePage;
@@ -22,14 +22,14 @@ namespace App.SqlBuilders {
     /// <summary>
     /// True when value names this charset; server names are case-insensitive.
     /// </summary>
-    public bool K(string value) {
+    public bool Matches(string value) {
       return string.Equals(name, value, StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>
     /// The .NET Encoding of this charset's code page.
     /// </summary>
-    public Encoding g() {
+    public Encoding GetEncoding() {
       return Encoding.GetEncoding(codePage);
     }
   }

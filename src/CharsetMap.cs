@@ -39,20 +39,20 @@ namespace App.SqlBuilders {
 
     /// <summary>
     /// Clears the messenger, timeout and clock and fills the shared table if needed. It then sets
-    /// the client charset to latin1 and the unicode charset to utf8 before calling p() on the four
+    /// the client charset to latin1 and the unicode charset to utf8 before clearing the four
     /// per-instance lists.
     /// </summary>
     internal void Reset() {
       messenger = null;
       timeout = 0;
       clock = 0;
-      options.U();
+      options.Clear();
       lock (charsetLock) {
-        // The fill runs only while charsets.D() returns 0 and inside the lock, so concurrent
+        // The fill runs only while charsets.Count is 0 and inside the lock, so concurrent
         // resets of different instances cannot both add the rows. Several server names share one
         // encoding: cp1251, cp1251cias, cp1251csas and win1251 all use windows-1251 with code page
         // 1251.
-        if (charsets.D() == 0) {
+        if (charsets.Count == 0) {
           AddCharset("latin1", "latin1", 1252, 1);
           AddCharset("ascii", "us-ascii", 20127, 1);
           AddCharset("big5", "big5", 950, 2);
@@ -112,10 +112,10 @@ namespace App.SqlBuilders {
       }
       clientCharset = FindCharset("latin1");
       unicodeCharset = FindCharset("utf8");
-      aliasNames.p();
-      aliasEncodings.p();
-      collationIds.p();
-      collationNames.p();
+      aliasNames.Clear();
+      aliasEncodings.Clear();
+      collationIds.Clear();
+      collationNames.Clear();
     }
 
     internal void SetMessenger(MySqlMessenger value) {
@@ -128,7 +128,7 @@ namespace App.SqlBuilders {
     }
 
     internal void SetHost(string host) {
-      options.XW(host);
+      options.SetHost(host);
     }
 
     internal void SetClock(int value) {
@@ -155,8 +155,8 @@ namespace App.SqlBuilders {
     /// </summary>
     internal void AddCollation(int id,
                                string name) {
-      collationIds.T(id);
-      collationNames.g(name);
+      collationIds.Add(id);
+      collationNames.Add(name);
     }
 
     /// <summary>
@@ -166,8 +166,8 @@ namespace App.SqlBuilders {
     internal void AddCharsetAlias(string alias,
                                   string encodingName) {
       if (alias != null) {
-        aliasNames.g(alias);
-        aliasEncodings.g(encodingName);
+        aliasNames.Add(alias);
+        aliasEncodings.Add(encodingName);
       }
     }
 
@@ -176,10 +176,10 @@ namespace App.SqlBuilders {
     /// the latin1 row rather than failing.
     /// </summary>
     public string FindCollationName(int id) {
-      for (int index = 0; index < collationIds.D(); ++index) {
-        int current = collationIds.E(index);
+      for (int index = 0; index < collationIds.Size(); ++index) {
+        int current = collationIds.GetInt(index);
         if (current == id) {
-          return collationNames.D(index);
+          return collationNames.Get(index);
         }
       }
       return "latin1";
@@ -209,13 +209,13 @@ namespace App.SqlBuilders {
     }
 
     /// <summary>
-    /// Returns the encoding name stored at the index H finds for alias; null when alias is null or
-    /// H returns a negative index.
+    /// Returns the encoding name stored at the index IndexOf finds for alias; null when alias is null or
+    /// IndexOf returns a negative index.
     /// </summary>
     public string GetJavaEncoding(string alias) {
       int index;
-      if (alias != null && (index = aliasNames.H(alias)) > -1) {
-        return aliasEncodings.D(index);
+      if (alias != null && (index = aliasNames.IndexOf(alias)) > -1) {
+        return aliasEncodings.Get(index);
       } else {
         return null;
       }
@@ -227,12 +227,12 @@ namespace App.SqlBuilders {
     }
 
     public Encoding GetClientEncoding() {
-      Encoding result = (clientCharset == null ? Encoding.GetEncoding("iso-8859-1") : clientCharset.g());
+      Encoding result = (clientCharset == null ? Encoding.GetEncoding("iso-8859-1") : clientCharset.GetEncoding());
       return result;
     }
 
     public Encoding GetUnicodeEncoding() {
-      Encoding result = (unicodeCharset == null ? Encoding.UTF8 : unicodeCharset.g());
+      Encoding result = (unicodeCharset == null ? Encoding.UTF8 : unicodeCharset.GetEncoding());
       return result;
     }
 
@@ -245,19 +245,19 @@ namespace App.SqlBuilders {
                             int codePage,
                             int maxBytes) {
       CharsetInfo charset = new CharsetInfo();
-      charset.x(name, encodingName, codePage, maxBytes);
+      charset.Set(name, encodingName, codePage, maxBytes);
       charsets.Add(charset);
     }
 
     /// <summary>
-    /// Returns the first row, in insertion order, for which K(name) is true, or null. The scan
+    /// Returns the first row, in insertion order, for which Matches(name) is true, or null. The scan
     /// holds charsetLock, so it never reads the table while another thread is filling it.
     /// </summary>
     private CharsetInfo FindCharset(string name) {
       lock (charsetLock) {
-        for (int index = 0; index < charsets.D(); ++index) {
-          CharsetInfo charset = charsets.p(index);
-          if (charset.K(name)) {
+        for (int index = 0; index < charsets.Count; ++index) {
+          CharsetInfo charset = charsets[index];
+          if (charset.Matches(name)) {
             return charset;
           }
         }

@@ -5,11 +5,11 @@ namespace App.SqlBuilders {
   internal sealed class CharsetOptions {
     private string host;
 
-    public void U() {
+    public void Clear() {
       host = null;
     }
 
-    public void XW(string value) {
+    public void SetHost(string value) {
       host = value;
     }
   }

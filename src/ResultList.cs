@@ -40,12 +40,5 @@ namespace App.SqlBuilders {
   }
 
   internal sealed class ItemList<T> : List<T> {
-    public int D() {
-      return Count;
-    }
-
-    public T p(int index) {
-      return this[index];
-    }
   }
 }

@@ -8,34 +8,34 @@ namespace App.SqlBuilders {
   internal sealed class StringIndex {
     private List<string> items = new List<string>();
 
-    public void p() {
+    public void Clear() {
       items.Clear();
     }
 
-    public void g(string value) {
+    public void Add(string value) {
       items.Add(value);
     }
 
-    public void T(int value) {
+    public void Add(int value) {
       items.Add(value.ToString(CultureInfo.InvariantCulture));
     }
 
-    public int D() {
+    public int Size() {
       return items.Count;
     }
 
-    public string D(int index) {
+    public string Get(int index) {
       return items[index];
     }
 
-    public int E(int index) {
+    public int GetInt(int index) {
       return int.Parse(items[index], CultureInfo.InvariantCulture);
     }
 
     /// <summary>
     /// The index of the first item equal to value, or -1.
     /// </summary>
-    public int H(string value) {
+    public int IndexOf(string value) {
       return items.IndexOf(value);
     }
   }

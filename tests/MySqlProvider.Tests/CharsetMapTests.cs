@@ -9,10 +9,10 @@ public class CharsetMapTests {
     map.AddCollation(33, "latin2");
     map.AddCollation(8, "LATIN1");
     Assert.Equal("utf8", map.FindCollationName(33));
-    Assert.Equal(65001, map.GetCharsetById(33).g().CodePage);
-    Assert.Equal(1252, map.GetCharsetById(8).g().CodePage);
+    Assert.Equal(65001, map.GetCharsetById(33).GetEncoding().CodePage);
+    Assert.Equal(1252, map.GetCharsetById(8).GetEncoding().CodePage);
     Assert.Equal("latin1", map.FindCollationName(999));
-    Assert.Equal(1252, map.GetCharsetById(999).g().CodePage);
+    Assert.Equal(1252, map.GetCharsetById(999).GetEncoding().CodePage);
     map.ResetState();
     Assert.Equal("latin1", map.FindCollationName(33));
   }
