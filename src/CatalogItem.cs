@@ -8,27 +8,27 @@ namespace App.SqlBuilders {
     /// Options bit that asks for a fresh read, so the cache must not answer.
     /// </summary>
     internal const int BypassCache = 1;
-    internal string a;
-    internal string W;
-    internal string K;
+    internal string SourceName;
+    internal string DefaultName;
+    internal string Key;
 
     protected CatalogItem(string sourceName, string defaultName) {
-      a = sourceName;
-      W = defaultName;
+      SourceName = sourceName;
+      DefaultName = defaultName;
     }
 
     /// <summary>
     /// The lookup key of a name: names that differ only in case share one key, and a missing name
     /// (a MySQL database has no schema level) has the empty key.
     /// </summary>
-    internal static string x(string name) {
+    internal static string ToKey(string name) {
       return name == null ? "" : name.ToLowerInvariant();
     }
 
     /// <summary>
     /// True when options ask to bypass the cache.
     /// </summary>
-    internal bool g(int options) {
+    internal bool BypassesCache(int options) {
       return (options & BypassCache) != 0;
     }
   }

@@ -1,5 +1,5 @@
 /*
- * Caches a three-level catalog: SchemaCatalog holds DatabaseEntry objects keyed by CatalogItem.x
+ * Caches a three-level catalog: SchemaCatalog holds DatabaseEntry objects keyed by CatalogItem.ToKey
  * of the database name, each DatabaseEntry holds SchemaEntry objects keyed the same way, and each
  * SchemaEntry keeps separate ObjectMaps for tables, views and procedures. Every level carries an
  * int state that starts at 1, and a lookup for everything (a null name) is answered only when that
@@ -16,7 +16,7 @@ namespace App.SqlBuilders {
         /// </summary>
         public int Stage;
         /// <summary>
-        /// Keys are CatalogItem.x of the database name, while each DatabaseEntry keeps the name as
+        /// Keys are CatalogItem.ToKey of the database name, while each DatabaseEntry keeps the name as
         /// it was given.
         /// </summary>
         public LookupTable<string, DatabaseEntry> Entries;
@@ -29,45 +29,45 @@ namespace App.SqlBuilders {
         /// <summary>
         /// Both branches build a fresh DatabaseEntry with State 1 and no schemas, so registering a
         /// name again does not copy anything cached under the earlier entry into the new one. For a
-        /// key already present, Entries.C runs on that key first. A duplicate inside names goes
+        /// key already present, Entries.Remove runs on that key first. A duplicate inside names goes
         /// through the same path on its second occurrence, and a null array throws at names.Length.
         /// </summary>
         public void RegisterDatabases(string[] names) {
             for (int i = 0; i < names.Length; i++) {
                 string name = names[i];
-                string key = CatalogItem.x(name);
+                string key = CatalogItem.ToKey(name);
                 bool flag = !this.Entries.ContainsKey(key);
                 if (flag) {
-                    this.Entries.U(key, new DatabaseEntry(name, base.a, base.W));
+                    this.Entries.Put(key, new DatabaseEntry(name, base.SourceName, base.DefaultName));
                 }
                 else {
-                    this.Entries.C(key);
-                    this.Entries.U(key, new DatabaseEntry(name, base.a, base.W));
+                    this.Entries.Remove(key);
+                    this.Entries.Put(key, new DatabaseEntry(name, base.SourceName, base.DefaultName));
                 }
             }
         }
 
         /// <summary>
-        /// Returns null when g(options) is true or Stage is not 3; otherwise the result comes from
-        /// names.r() over the GetName of each entry, which is the spelling passed in rather than
+        /// Returns null when BypassesCache(options) is true or Stage is not 3; otherwise the result comes from
+        /// names.ToArray() over the GetName of each entry, which is the spelling passed in rather than
         /// the key.
         /// </summary>
         public string[] GetDatabaseNames(int options) {
             string[] result = null;
-            bool flag = !this.g(options);
+            bool flag = !this.BypassesCache(options);
             if (flag) {
                 flag = (this.Stage == 3);
                 if (flag) {
                     ResultList<string> names = new ResultList<string>();
-                    // The cursor from Entries.i() yields keys through hc(), which are cast to
-                    // string and looked up again with Entries.p to reach the entry.
-                    KeyCursor cursor = this.Entries.i();
-                    while (cursor.hZ()) {
-                        string text = (string)cursor.hc();
-                        DatabaseEntry entry = this.Entries.p(text);
+                    // The cursor from Entries.GetKeys() yields keys through Next(), which are cast to
+                    // string and looked up again with Entries.Get to reach the entry.
+                    KeyCursor cursor = this.Entries.GetKeys();
+                    while (cursor.HasNext()) {
+                        string text = (string)cursor.Next();
+                        DatabaseEntry entry = this.Entries.Get(text);
                         names.Add(entry.GetName());
                     }
-                    result = names.r();
+                    result = names.ToArray();
                 }
             }
             return result;
@@ -80,16 +80,16 @@ namespace App.SqlBuilders {
         /// </summary>
         public DatabaseEntry GetOrAddDatabase(string name) {
             DatabaseEntry entry = null;
-            string text = CatalogItem.x(name);
+            string text = CatalogItem.ToKey(name);
             bool flag = this.Entries.ContainsKey(text);
             DatabaseEntry result;
             if (flag) {
-                entry = this.Entries.p(text);
+                entry = this.Entries.Get(text);
                 result = entry;
             }
             else {
-                entry = new DatabaseEntry(name, base.a, base.W);
-                this.Entries.U(text, entry);
+                entry = new DatabaseEntry(name, base.SourceName, base.DefaultName);
+                this.Entries.Put(text, entry);
                 result = entry;
             }
             return result;
@@ -101,9 +101,9 @@ namespace App.SqlBuilders {
         /// </summary>
         public ResultList<DatabaseEntry> GetAllDatabases() {
             ResultList<DatabaseEntry> list = new ResultList<DatabaseEntry>();
-            KeyCursor cursor = this.Entries.i();
-            while (cursor.hZ()) {
-                list.Add(this.Entries.p((string)cursor.hc()));
+            KeyCursor cursor = this.Entries.GetKeys();
+            while (cursor.HasNext()) {
+                list.Add(this.Entries.Get((string)cursor.Next()));
             }
             return list;
         }
@@ -125,10 +125,10 @@ namespace App.SqlBuilders {
                     result = null;
                 }
                 else {
-                    KeyCursor cursor = this.Entries.i();
-                    while (cursor.hZ()) {
-                        string text = (string)cursor.hc();
-                        DatabaseEntry entry = this.Entries.p(text);
+                    KeyCursor cursor = this.Entries.GetKeys();
+                    while (cursor.HasNext()) {
+                        string text = (string)cursor.Next();
+                        DatabaseEntry entry = this.Entries.Get(text);
                         // schema passes through unchanged, so a null schema asks each database for
                         // all of its schemas and needs each database's State to be 3.
                         ResultList<EvdeFen.Sql.SchemaInfo> schemas = entry.FindSchemas(schema, options);
@@ -137,7 +137,7 @@ namespace App.SqlBuilders {
                             result = null;
                             return result;
                         }
-                        list.T(schemas);
+                        list.AddRange(schemas);
                     }
                     result = list;
                 }
@@ -150,7 +150,7 @@ namespace App.SqlBuilders {
                     result = null;
                 }
                 else {
-                    list.T(schemas);
+                    list.AddRange(schemas);
                     result = list;
                 }
             }
@@ -174,10 +174,10 @@ namespace App.SqlBuilders {
                     result = null;
                 }
                 else {
-                    KeyCursor cursor = this.Entries.i();
-                    while (cursor.hZ()) {
-                        string text = (string)cursor.hc();
-                        DatabaseEntry entry = this.Entries.p(text);
+                    KeyCursor cursor = this.Entries.GetKeys();
+                    while (cursor.HasNext()) {
+                        string text = (string)cursor.Next();
+                        DatabaseEntry entry = this.Entries.Get(text);
                         flag = (schema == null);
                         if (flag) {
                             // A wildcard schema needs the database's own State to be 3, since only
@@ -193,8 +193,8 @@ namespace App.SqlBuilders {
                             // that is already cached.
                             bool incomplete = false;
                             ResultList<SchemaEntry> schemaEntries = entry.GetSchemaEntries();
-                            for (int i = 0; i < schemaEntries.y(); i++) {
-                                SchemaEntry schemaEntry = schemaEntries.kj(i);
+                            for (int i = 0; i < schemaEntries.Count; i++) {
+                                SchemaEntry schemaEntry = schemaEntries[i];
                                 flag = (schemaEntry.TableState != 3);
                                 if (flag) {
                                     incomplete = true;
@@ -204,16 +204,16 @@ namespace App.SqlBuilders {
                                 ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindTables(table, options);
                                 flag = (found != null);
                                 if (flag) {
-                                    list.T(found);
+                                    list.AddRange(found);
                                 }
                             }
                             // Worked case: schema A has TableState 3 and schema B has TableState
                             // 1, and table is null. Collect returns null for B, so only A's result
-                            // reaches list.T, and incomplete becomes true. Null is returned only
-                            // if list.y() is 0 at this point. Because list is shared across the
+                            // reaches list.AddRange, and incomplete becomes true. Null is returned only
+                            // if list.Count is 0 at this point. Because list is shared across the
                             // database loop, results from earlier databases also count in this
                             // check.
-                            flag = (incomplete && list.y() == 0);
+                            flag = (incomplete && list.Count == 0);
                             if (flag) {
                                 result = null;
                                 return result;
@@ -230,7 +230,7 @@ namespace App.SqlBuilders {
                                 result = null;
                                 return result;
                             }
-                            list.T(found);
+                            list.AddRange(found);
                         }
                     }
                     result = list;
@@ -249,8 +249,8 @@ namespace App.SqlBuilders {
                     else {
                         bool incomplete = false;
                         ResultList<SchemaEntry> schemaEntries = entry.GetSchemaEntries();
-                        for (int i = 0; i < schemaEntries.y(); i++) {
-                            SchemaEntry schemaEntry = schemaEntries.kj(i);
+                        for (int i = 0; i < schemaEntries.Count; i++) {
+                            SchemaEntry schemaEntry = schemaEntries[i];
                             flag = (schemaEntry.TableState != 3);
                             if (flag) {
                                 incomplete = true;
@@ -258,13 +258,13 @@ namespace App.SqlBuilders {
                             ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindTables(table, options);
                             flag = (found != null);
                             if (flag) {
-                                list.T(found);
+                                list.AddRange(found);
                             }
                         }
                         // Here list holds only this database's results. An incomplete schema set
                         // with nothing found yields null, while any hit returns the partial list
                         // without marking it partial.
-                        flag = (incomplete && list.y() == 0);
+                        flag = (incomplete && list.Count == 0);
                         if (flag) {
                             result = null;
                         }
@@ -283,7 +283,7 @@ namespace App.SqlBuilders {
                         result = null;
                     }
                     else {
-                        list.T(found);
+                        list.AddRange(found);
                         result = list;
                     }
                 }
@@ -305,10 +305,10 @@ namespace App.SqlBuilders {
                     result = null;
                 }
                 else {
-                    KeyCursor cursor = this.Entries.i();
-                    while (cursor.hZ()) {
-                        string text = (string)cursor.hc();
-                        DatabaseEntry entry = this.Entries.p(text);
+                    KeyCursor cursor = this.Entries.GetKeys();
+                    while (cursor.HasNext()) {
+                        string text = (string)cursor.Next();
+                        DatabaseEntry entry = this.Entries.Get(text);
                         flag = (schema == null);
                         if (flag) {
                             flag = (entry.GetState() != 3);
@@ -318,8 +318,8 @@ namespace App.SqlBuilders {
                             }
                             bool incomplete = false;
                             ResultList<SchemaEntry> schemaEntries = entry.GetSchemaEntries();
-                            for (int i = 0; i < schemaEntries.y(); i++) {
-                                SchemaEntry schemaEntry = schemaEntries.kj(i);
+                            for (int i = 0; i < schemaEntries.Count; i++) {
+                                SchemaEntry schemaEntry = schemaEntries[i];
                                 // Only ViewState matters here; a schema whose tables are fully
                                 // cached can still make the view result incomplete.
                                 flag = (schemaEntry.ViewState != 3);
@@ -329,12 +329,12 @@ namespace App.SqlBuilders {
                                 ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindViews(view, options);
                                 flag = (found != null);
                                 if (flag) {
-                                    list.T(found);
+                                    list.AddRange(found);
                                 }
                             }
                             // As with tables, list is shared across databases, so a hit in an
                             // earlier database keeps this check from returning null.
-                            flag = (incomplete && list.y() == 0);
+                            flag = (incomplete && list.Count == 0);
                             if (flag) {
                                 result = null;
                                 return result;
@@ -350,7 +350,7 @@ namespace App.SqlBuilders {
                                 result = null;
                                 return result;
                             }
-                            list.T(found);
+                            list.AddRange(found);
                         }
                     }
                     result = list;
@@ -367,8 +367,8 @@ namespace App.SqlBuilders {
                     else {
                         bool incomplete = false;
                         ResultList<SchemaEntry> schemaEntries = entry.GetSchemaEntries();
-                        for (int i = 0; i < schemaEntries.y(); i++) {
-                            SchemaEntry schemaEntry = schemaEntries.kj(i);
+                        for (int i = 0; i < schemaEntries.Count; i++) {
+                            SchemaEntry schemaEntry = schemaEntries[i];
                             flag = (schemaEntry.ViewState != 3);
                             if (flag) {
                                 incomplete = true;
@@ -376,12 +376,12 @@ namespace App.SqlBuilders {
                             ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindViews(view, options);
                             flag = (found != null);
                             if (flag) {
-                                list.T(found);
+                                list.AddRange(found);
                             }
                         }
                         // An incomplete schema set returns null only when no schema produced a
                         // view; otherwise the views found so far are returned.
-                        flag = (incomplete && list.y() == 0);
+                        flag = (incomplete && list.Count == 0);
                         if (flag) {
                             result = null;
                         }
@@ -398,7 +398,7 @@ namespace App.SqlBuilders {
                         result = null;
                     }
                     else {
-                        list.T(found);
+                        list.AddRange(found);
                         result = list;
                     }
                 }
@@ -420,10 +420,10 @@ namespace App.SqlBuilders {
                     result = null;
                 }
                 else {
-                    KeyCursor cursor = this.Entries.i();
-                    while (cursor.hZ()) {
-                        string text = (string)cursor.hc();
-                        DatabaseEntry entry = this.Entries.p(text);
+                    KeyCursor cursor = this.Entries.GetKeys();
+                    while (cursor.HasNext()) {
+                        string text = (string)cursor.Next();
+                        DatabaseEntry entry = this.Entries.Get(text);
                         flag = (schema == null);
                         if (flag) {
                             flag = (entry.GetState() != 3);
@@ -433,8 +433,8 @@ namespace App.SqlBuilders {
                             }
                             bool incomplete = false;
                             ResultList<SchemaEntry> schemaEntries = entry.GetSchemaEntries();
-                            for (int i = 0; i < schemaEntries.y(); i++) {
-                                SchemaEntry schemaEntry = schemaEntries.kj(i);
+                            for (int i = 0; i < schemaEntries.Count; i++) {
+                                SchemaEntry schemaEntry = schemaEntries[i];
                                 // Only ProcedureState matters here; the table and view states of
                                 // the same schema are ignored.
                                 flag = (schemaEntry.ProcedureState != 3);
@@ -444,12 +444,12 @@ namespace App.SqlBuilders {
                                 ResultList<EvdeFen.Sql.SpInfo> found = schemaEntry.FindProcedures(procedure, options);
                                 flag = (found != null);
                                 if (flag) {
-                                    list.T(found);
+                                    list.AddRange(found);
                                 }
                             }
                             // The shared list means procedures found in earlier databases also
-                            // count toward the list.y() check.
-                            flag = (incomplete && list.y() == 0);
+                            // count toward the list.Count check.
+                            flag = (incomplete && list.Count == 0);
                             if (flag) {
                                 result = null;
                                 return result;
@@ -463,7 +463,7 @@ namespace App.SqlBuilders {
                                 result = null;
                                 return result;
                             }
-                            list.T(found);
+                            list.AddRange(found);
                         }
                     }
                     result = list;
@@ -480,8 +480,8 @@ namespace App.SqlBuilders {
                     else {
                         bool incomplete = false;
                         ResultList<SchemaEntry> schemaEntries = entry.GetSchemaEntries();
-                        for (int i = 0; i < schemaEntries.y(); i++) {
-                            SchemaEntry schemaEntry = schemaEntries.kj(i);
+                        for (int i = 0; i < schemaEntries.Count; i++) {
+                            SchemaEntry schemaEntry = schemaEntries[i];
                             flag = (schemaEntry.ProcedureState != 3);
                             if (flag) {
                                 incomplete = true;
@@ -489,12 +489,12 @@ namespace App.SqlBuilders {
                             ResultList<EvdeFen.Sql.SpInfo> found = schemaEntry.FindProcedures(procedure, options);
                             flag = (found != null);
                             if (flag) {
-                                list.T(found);
+                                list.AddRange(found);
                             }
                         }
                         // Null here means at least one schema lacked procedure state 3 and no
                         // schema produced anything; a single hit returns the list instead.
-                        flag = (incomplete && list.y() == 0);
+                        flag = (incomplete && list.Count == 0);
                         if (flag) {
                             result = null;
                         }
@@ -511,7 +511,7 @@ namespace App.SqlBuilders {
                         result = null;
                     }
                     else {
-                        list.T(found);
+                        list.AddRange(found);
                         result = list;
                     }
                 }
@@ -521,7 +521,7 @@ namespace App.SqlBuilders {
     }
 
     /// <summary>
-    /// Holds one database's schemas keyed by CatalogItem.x of the schema name; State starts at 1
+    /// Holds one database's schemas keyed by CatalogItem.ToKey of the schema name; State starts at 1
     /// and decides whether FindSchemas can answer a wildcard query or treat a miss as known
     /// absence.
     /// </summary>
@@ -537,8 +537,8 @@ namespace App.SqlBuilders {
         public DatabaseEntry(string name, string sourceName, string defaultName) : base(sourceName, defaultName) {
             this.name = name;
             this.State = 1;
-            // base.K gets the same key form that SchemaCatalog.Entries uses for this database.
-            base.K = CatalogItem.x(name);
+            // base.Key gets the same key form that SchemaCatalog.Entries uses for this database.
+            base.Key = CatalogItem.ToKey(name);
             this.schemas = new LookupTable<string, SchemaEntry>();
         }
 
@@ -558,25 +558,25 @@ namespace App.SqlBuilders {
         /// </summary>
         public void AddSchema(EvdeFen.Sql.SchemaInfo schemaInfo) {
             string schemaName = schemaInfo.GetSchemaName();
-            string text = CatalogItem.x(schemaName);
+            string text = CatalogItem.ToKey(schemaName);
             bool flag = !this.schemas.ContainsKey(text);
             if (flag) {
-                this.schemas.U(text, new SchemaEntry(schemaInfo, base.a, base.W));
+                this.schemas.Put(text, new SchemaEntry(schemaInfo, base.SourceName, base.DefaultName));
             }
             else {
-                this.schemas.C(text);
-                this.schemas.U(text, new SchemaEntry(schemaInfo, base.a, base.W));
+                this.schemas.Remove(text);
+                this.schemas.Put(text, new SchemaEntry(schemaInfo, base.SourceName, base.DefaultName));
             }
         }
 
         /// <summary>
-        /// Null when g(options) is true or the cache cannot tell. With schema null and State 3, it
+        /// Null when BypassesCache(options) is true or the cache cannot tell. With schema null and State 3, it
         /// returns every cached SchemaInfo. With a named schema, it returns a one-item list when
         /// the schema is cached, an empty list when it is missing but State is 3, and null when it
         /// is missing and State is not 3.
         /// </summary>
         public ResultList<EvdeFen.Sql.SchemaInfo> FindSchemas(string schema, int options) {
-            bool flag = this.g(options);
+            bool flag = this.BypassesCache(options);
             ResultList<EvdeFen.Sql.SchemaInfo> result;
             if (flag) {
                 result = null;
@@ -590,17 +590,17 @@ namespace App.SqlBuilders {
                         result = null;
                     }
                     else {
-                        KeyCursor cursor = this.schemas.i();
-                        while (cursor.hZ()) {
-                            string text = (string)cursor.hc();
-                            SchemaEntry schemaEntry = this.schemas.p(text);
+                        KeyCursor cursor = this.schemas.GetKeys();
+                        while (cursor.HasNext()) {
+                            string text = (string)cursor.Next();
+                            SchemaEntry schemaEntry = this.schemas.Get(text);
                             list.Add(schemaEntry.GetSchemaInfo());
                         }
                         result = list;
                     }
                 }
                 else {
-                    string text = CatalogItem.x(schema);
+                    string text = CatalogItem.ToKey(schema);
                     // A missing key counts as an answer only when State is 3; otherwise the schema
                     // may exist but is not cached yet.
                     flag = (!this.schemas.ContainsKey(text) && this.State != 3);
@@ -610,7 +610,7 @@ namespace App.SqlBuilders {
                     else {
                         flag = this.schemas.ContainsKey(text);
                         if (flag) {
-                            list.Add(this.schemas.p(text).GetSchemaInfo());
+                            list.Add(this.schemas.Get(text).GetSchemaInfo());
                         }
                         result = list;
                     }
@@ -626,16 +626,16 @@ namespace App.SqlBuilders {
         /// </summary>
         public SchemaEntry GetOrAddSchema(string schema) {
             SchemaEntry schemaEntry = null;
-            string text = CatalogItem.x(schema);
+            string text = CatalogItem.ToKey(schema);
             bool flag = this.schemas.ContainsKey(text);
             SchemaEntry result;
             if (flag) {
-                schemaEntry = this.schemas.p(text);
+                schemaEntry = this.schemas.Get(text);
                 result = schemaEntry;
             }
             else {
-                schemaEntry = new SchemaEntry(new EvdeFen.Sql.SchemaInfo(this.name, schema, null), base.a, base.W);
-                this.schemas.U(text, schemaEntry);
+                schemaEntry = new SchemaEntry(new EvdeFen.Sql.SchemaInfo(this.name, schema, null), base.SourceName, base.DefaultName);
+                this.schemas.Put(text, schemaEntry);
                 result = schemaEntry;
             }
             return result;
@@ -647,9 +647,9 @@ namespace App.SqlBuilders {
         /// </summary>
         public ResultList<SchemaEntry> GetSchemaEntries() {
             ResultList<SchemaEntry> list = new ResultList<SchemaEntry>();
-            KeyCursor cursor = this.schemas.i();
-            while (cursor.hZ()) {
-                list.Add(this.schemas.p((string)cursor.hc()));
+            KeyCursor cursor = this.schemas.GetKeys();
+            while (cursor.HasNext()) {
+                list.Add(this.schemas.Get((string)cursor.Next()));
             }
             return list;
         }
@@ -671,14 +671,14 @@ namespace App.SqlBuilders {
 
         public SchemaEntry(EvdeFen.Sql.SchemaInfo schemaInfo, string sourceName, string defaultName) : base(sourceName, defaultName) {
             this.schemaInfo = schemaInfo;
-            // A SchemaInfo without a schema name takes its key from base.W instead of from the
+            // A SchemaInfo without a schema name takes its key from base.DefaultName instead of from the
             // name.
             bool flag = (schemaInfo.GetSchemaName() == null);
             if (flag) {
-                base.K = CatalogItem.x(base.W);
+                base.Key = CatalogItem.ToKey(base.DefaultName);
             }
             else {
-                base.K = CatalogItem.x(schemaInfo.GetSchemaName());
+                base.Key = CatalogItem.ToKey(schemaInfo.GetSchemaName());
             }
             this.ViewState = 1;
             this.TableState = 1;
@@ -694,26 +694,26 @@ namespace App.SqlBuilders {
         }
 
         /// <summary>
-        /// Keys by CatalogItem.x of the table name; an existing key goes through Tables.K before
-        /// Tables.E. TableState is left unchanged, so adding tables alone never makes a wildcard
+        /// Keys by CatalogItem.ToKey of the table name; an existing key goes through Tables.Remove before
+        /// Tables.Put. TableState is left unchanged, so adding tables alone never makes a wildcard
         /// query answerable.
         /// </summary>
         public void AddTable(EvdeFen.Sql.TableInfo tableInfo) {
             string tableName = tableInfo.GetTableName();
-            string text = CatalogItem.x(tableName);
+            string text = CatalogItem.ToKey(tableName);
             bool flag = !this.Tables.ContainsKey(text);
             if (flag) {
-                this.Tables.E(text, tableInfo);
+                this.Tables.Put(text, tableInfo);
             }
             else {
-                this.Tables.K(text);
-                this.Tables.E(text, tableInfo);
+                this.Tables.Remove(text);
+                this.Tables.Put(text, tableInfo);
             }
         }
 
         /// <summary>
         /// Collect makes the null-or-result decision from TableState. The loop then casts each
-        /// items.E(i) to TableInfo, so any other type stored in Tables would throw
+        /// items[i] to TableInfo, so any other type stored in Tables would throw
         /// InvalidCastException here.
         /// </summary>
         public ResultList<EvdeFen.Sql.TableInfo> FindTables(string table, int options) {
@@ -722,8 +722,8 @@ namespace App.SqlBuilders {
             ResultList<EvdeFen.Sql.TableInfo> result;
             if (flag) {
                 ResultList<EvdeFen.Sql.TableInfo> list = new ResultList<EvdeFen.Sql.TableInfo>();
-                for (int i = 0; i < items.x(); i++) {
-                    EvdeFen.Sql.TableInfo tableInfo = (EvdeFen.Sql.TableInfo)items.E(i);
+                for (int i = 0; i < items.Count; i++) {
+                    EvdeFen.Sql.TableInfo tableInfo = (EvdeFen.Sql.TableInfo)items[i];
                     list.Add(tableInfo);
                 }
                 result = list;
@@ -740,14 +740,14 @@ namespace App.SqlBuilders {
         /// </summary>
         public void AddView(EvdeFen.Sql.TableInfo tableInfo) {
             string tableName = tableInfo.GetTableName();
-            string text = CatalogItem.x(tableName);
+            string text = CatalogItem.ToKey(tableName);
             bool flag = !this.Views.ContainsKey(text);
             if (flag) {
-                this.Views.E(text, tableInfo);
+                this.Views.Put(text, tableInfo);
             }
             else {
-                this.Views.K(text);
-                this.Views.E(text, tableInfo);
+                this.Views.Remove(text);
+                this.Views.Put(text, tableInfo);
             }
         }
 
@@ -760,8 +760,8 @@ namespace App.SqlBuilders {
             ResultList<EvdeFen.Sql.TableInfo> result;
             if (flag) {
                 ResultList<EvdeFen.Sql.TableInfo> list = new ResultList<EvdeFen.Sql.TableInfo>();
-                for (int i = 0; i < items.x(); i++) {
-                    EvdeFen.Sql.TableInfo tableInfo = (EvdeFen.Sql.TableInfo)items.E(i);
+                for (int i = 0; i < items.Count; i++) {
+                    EvdeFen.Sql.TableInfo tableInfo = (EvdeFen.Sql.TableInfo)items[i];
                     list.Add(tableInfo);
                 }
                 result = list;
@@ -773,19 +773,19 @@ namespace App.SqlBuilders {
         }
 
         /// <summary>
-        /// Keys by CatalogItem.x of the procedure name; ProcedureState is not changed by adding a
+        /// Keys by CatalogItem.ToKey of the procedure name; ProcedureState is not changed by adding a
         /// procedure.
         /// </summary>
         public void AddProcedure(EvdeFen.Sql.SpInfo spInfo) {
             string procedureName = spInfo.GetProcedureName();
-            string text = CatalogItem.x(procedureName);
+            string text = CatalogItem.ToKey(procedureName);
             bool flag = !this.Procedures.ContainsKey(text);
             if (flag) {
-                this.Procedures.E(text, spInfo);
+                this.Procedures.Put(text, spInfo);
             }
             else {
-                this.Procedures.K(text);
-                this.Procedures.E(text, spInfo);
+                this.Procedures.Remove(text);
+                this.Procedures.Put(text, spInfo);
             }
         }
 
@@ -798,8 +798,8 @@ namespace App.SqlBuilders {
             ResultList<EvdeFen.Sql.SpInfo> result;
             if (flag) {
                 ResultList<EvdeFen.Sql.SpInfo> list = new ResultList<EvdeFen.Sql.SpInfo>();
-                for (int i = 0; i < items.x(); i++) {
-                    EvdeFen.Sql.SpInfo spInfo = (EvdeFen.Sql.SpInfo)items.E(i);
+                for (int i = 0; i < items.Count; i++) {
+                    EvdeFen.Sql.SpInfo spInfo = (EvdeFen.Sql.SpInfo)items[i];
                     list.Add(spInfo);
                 }
                 result = list;
@@ -860,16 +860,16 @@ namespace App.SqlBuilders {
                     result = null;
                     return result;
                 }
-                // The cursor from map.r() yields keys through hc(), each passed to map.w to get
+                // The cursor from map.GetKeys() yields keys through Next(), each passed to map.Get to get
                 // the stored value.
-                KeyCursor cursor = map.r();
-                while (cursor.hZ()) {
-                    object key = cursor.hc();
-                    items.Add(map.w(key));
+                KeyCursor cursor = map.GetKeys();
+                while (cursor.HasNext()) {
+                    object key = cursor.Next();
+                    items.Add(map.Get(key));
                 }
             }
             else {
-                string text = CatalogItem.x(name);
+                string text = CatalogItem.ToKey(name);
                 flag = (!map.ContainsKey(text) && state != 3);
                 if (flag) {
                     result = null;
@@ -879,7 +879,7 @@ namespace App.SqlBuilders {
                 // even while state is not 3.
                 flag = map.ContainsKey(text);
                 if (flag) {
-                    items.Add(map.w(text));
+                    items.Add(map.Get(text));
                 }
             }
             result = items;

@@ -16,7 +16,7 @@ namespace App.SqlBuilders {
     /// <summary>
     /// Stores value under key, replacing an earlier value in its place.
     /// </summary>
-    public void U(TKey key, TValue value) {
+    public void Put(TKey key, TValue value) {
       if (!values.ContainsKey(key)) {
         keys.Add(key);
       }
@@ -26,7 +26,7 @@ namespace App.SqlBuilders {
     /// <summary>
     /// Removes key; false when it was not there.
     /// </summary>
-    public bool C(TKey key) {
+    public bool Remove(TKey key) {
       keys.Remove(key);
       return values.Remove(key);
     }
@@ -34,13 +34,13 @@ namespace App.SqlBuilders {
     /// <summary>
     /// The value under key, or the default when it is not there.
     /// </summary>
-    public TValue p(TKey key) {
+    public TValue Get(TKey key) {
       TValue value;
       values.TryGetValue(key, out value);
       return value;
     }
 
-    public KeyCursor i() {
+    public KeyCursor GetKeys() {
       List<object> copy = new List<object>();
       foreach (TKey key in keys) {
         copy.Add(key);
@@ -57,11 +57,11 @@ namespace App.SqlBuilders {
       this.keys = keys;
     }
 
-    public bool hZ() {
+    public bool HasNext() {
       return next < keys.Count;
     }
 
-    public object hc() {
+    public object Next() {
       return keys[next++];
     }
   }
@@ -70,20 +70,5 @@ namespace App.SqlBuilders {
   /// Untyped LookupTable used for the per-schema table, view and procedure maps.
   /// </summary>
   internal sealed class ObjectMap : LookupTable<object, object> {
-    public void E(object key, object value) {
-      U(key, value);
-    }
-
-    public bool K(object key) {
-      return C(key);
-    }
-
-    public object w(object key) {
-      return p(key);
-    }
-
-    public KeyCursor r() {
-      return i();
-    }
   }
 }

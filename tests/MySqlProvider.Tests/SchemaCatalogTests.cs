@@ -19,7 +19,7 @@ public class SchemaCatalogTests {
   [Fact]
   public void FindsCachedObjectsByNameInAnyCase() {
     SchemaCatalog catalog = Catalog();
-    Assert.Equal(2, catalog.GetAllDatabases().y());
+    Assert.Equal(2, catalog.GetAllDatabases().Count);
     Assert.Equal("Orders", catalog.GetTables("sales", "PUBLIC", "orders", 0).Single().GetTableName());
     Assert.Equal("Recent", catalog.GetViews("Sales", "Public", "RECENT", 0).Single().GetTableName());
     Assert.Equal("Refresh", catalog.GetProcedures("Sales", "public", "refresh", 0).Single().GetProcedureName());
@@ -56,7 +56,7 @@ public class SchemaCatalogTests {
     DatabaseEntry shop = catalog.GetOrAddDatabase("shop");
     shop.AddSchema(new SchemaInfo("shop", null, null));
     shop.GetOrAddSchema(null).AddTable(new TableInfo("Orders"));
-    Assert.Equal(1, shop.GetSchemaEntries().y());
+    Assert.Equal(1, shop.GetSchemaEntries().Count);
     Assert.Null(catalog.GetTables("shop", null, "orders", 0));
     shop.State = 3;
     Assert.Equal("Orders", catalog.GetTables("shop", null, "orders", 0).Single().GetTableName());
