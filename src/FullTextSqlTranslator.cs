@@ -8,7 +8,7 @@ namespace App.SqlBuilders {
     protected internal override EvdeFen.Sql.SqlConditionNode TranslateCondition(EvdeFen.Sql.SqlCriteria criteria) {
       if (criteria.GetLeft() is EvdeFen.Sql.SqlFormulaColumn) {
         EvdeFen.Sql.SqlFormulaColumn column = (EvdeFen.Sql.SqlFormulaColumn) criteria.GetLeft();
-        if (StringHelper.JJ("SEARCH", column.GetColumnName())) {
+        if (StringHelper.EqualsIgnoreCase("SEARCH", column.GetColumnName())) {
           EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlExpression> parameters = column.GetParameters();
           // At least two parameters are required; otherwise the base class translates the
           // criteria. Example: SEARCH(title, 'cat') with mode BOOLEAN builds a MATCH formula whose
@@ -30,26 +30,26 @@ namespace App.SqlBuilders {
       return fallback;
     }
     /// <summary>
-    /// NATURAL and BOOLEAN are tested through JJ. A value for which nb is true also yields natural
+    /// NATURAL and BOOLEAN are tested through EqualsIgnoreCase. A value for which IsNullOrEmpty is true also yields natural
     /// language mode, and any other value raises an exception whose message includes it.
     /// </summary>
     private static string GetSearchModeClause(string mode) {
       string naturalMode = "IN NATURAL LANGUAGE MODE";
       string booleanMode = "IN BOOLEAN MODE";
       string clause;
-      if (StringHelper.JJ("NATURAL", mode)) {
+      if (StringHelper.EqualsIgnoreCase("NATURAL", mode)) {
         clause = naturalMode;
       }
-      else if (StringHelper.JJ("BOOLEAN", mode))
+      else if (StringHelper.EqualsIgnoreCase("BOOLEAN", mode))
       {
         clause = booleanMode;
-      } else if (StringHelper.nb(mode)) {
+      } else if (string.IsNullOrEmpty(mode)) {
         clause = naturalMode;
       }
       else
       {
         string format = "Unrecognized full text search mode was found: [{0}].";
-        string message = StringHelper.JD(format, new string[] {
+        string message = StringFormatter.Format(format, new string[] {
                                            mode
                                          });
         throw new System.Exception(message);

@@ -9,16 +9,8 @@ namespace App.SqlBuilders {
     /// <summary>
     /// True when a and b are equal ignoring case.
     /// </summary>
-    public static bool JJ(string a, string b) {
+    public static bool EqualsIgnoreCase(string a, string b) {
       return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
-    }
-
-    public static bool nb(string value) {
-      return string.IsNullOrEmpty(value);
-    }
-
-    public static string JD(string format, string[] args) {
-      return StringFormatter.Format(format, args);
     }
   }
 
