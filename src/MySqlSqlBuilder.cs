@@ -4,7 +4,6 @@
 using CData.Sql;
 
 namespace App.SqlBuilders {
-	#region Builders
 	internal sealed class MySqlSqlBuilder : SqlBuilder {
 		public MySqlSqlBuilder() : base(new MySQLDialect()) {
 			SetBuildOptions(RebuildOptions.MySQL.Clone());
@@ -25,5 +24,4 @@ namespace App.SqlBuilders {
 			return new MySqlSqlBuilder();
 		}
 	}
-	#endregion
 }

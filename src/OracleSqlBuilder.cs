@@ -5,7 +5,6 @@
 using CData.Sql;
 
 namespace App.SqlBuilders {
-	#region Builders
 	internal sealed class OracleSqlBuilder : SqlBuilder {
 		public OracleSqlBuilder() : base(new OracleDialect()) {
 			SetBuildOptions(RebuildOptions.Oracle.Clone());
@@ -26,5 +25,4 @@ namespace App.SqlBuilders {
 			return new OracleSqlBuilder();
 		}
 	}
-	#endregion
 }

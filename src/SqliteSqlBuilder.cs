@@ -5,7 +5,6 @@
 using CData.Sql;
 
 namespace App.SqlBuilders {
-	#region Builders
 	internal sealed class SqliteSqlBuilder : SqlBuilder {
 		public SqliteSqlBuilder() : base(null) {
 			SetBuildOptions(RebuildOptions.SQLite.Clone());
@@ -26,5 +25,4 @@ namespace App.SqlBuilders {
 			return new SqliteSqlBuilder();
 		}
 	}
-	#endregion
 }
