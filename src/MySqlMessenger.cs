@@ -265,8 +265,8 @@ namespace App.SqlBuilders {
     }
 
     /// <summary>
-    /// The branches mirror each other: enabling calls SetFlushOnWrite before Flush, disabling calls Flush before SetFlushOnWrite,
-    /// and Flush runs only in buffered mode.
+    /// The branches mirror each other: enabling calls SetFlushOnWrite before Flush, disabling
+    /// calls Flush before it, and Flush runs only in buffered mode.
     /// </summary>
     public void SetFlushOnWrite(bool enabled) {
       if (enabled) {
