@@ -36,8 +36,7 @@ namespace App.SqlBuilders {
             for (int i = 0; i < names.Length; i++) {
                 string name = names[i];
                 string key = CatalogItem.ToKey(name);
-                bool flag = !this.Entries.ContainsKey(key);
-                if (flag) {
+                if (!this.Entries.ContainsKey(key)) {
                     this.Entries.Put(key, new DatabaseEntry(name, base.SourceName, base.DefaultName));
                 }
                 else {
@@ -54,10 +53,8 @@ namespace App.SqlBuilders {
         /// </summary>
         public string[] GetDatabaseNames(int options) {
             string[] result = null;
-            bool flag = !this.BypassesCache(options);
-            if (flag) {
-                flag = (this.Stage == 3);
-                if (flag) {
+            if (!this.BypassesCache(options)) {
+                if (this.Stage == 3) {
                     ResultList<string> names = new ResultList<string>();
                     // The cursor from Entries.GetKeys() yields keys through Next(), which are cast to
                     // string and looked up again with Entries.Get to reach the entry.
@@ -81,9 +78,8 @@ namespace App.SqlBuilders {
         public DatabaseEntry GetOrAddDatabase(string name) {
             DatabaseEntry entry = null;
             string text = CatalogItem.ToKey(name);
-            bool flag = this.Entries.ContainsKey(text);
             DatabaseEntry result;
-            if (flag) {
+            if (this.Entries.ContainsKey(text)) {
                 entry = this.Entries.Get(text);
                 result = entry;
             }
@@ -117,11 +113,9 @@ namespace App.SqlBuilders {
         /// </summary>
         public ResultList<EvdeFen.Sql.SchemaInfo> GetSchemas(string database, string schema, int options) {
             ResultList<EvdeFen.Sql.SchemaInfo> list = new ResultList<EvdeFen.Sql.SchemaInfo>();
-            bool flag = database == null;
             ResultList<EvdeFen.Sql.SchemaInfo> result;
-            if (flag) {
-                flag = (this.Stage != 3);
-                if (flag) {
+            if (database == null) {
+                if (this.Stage != 3) {
                     result = null;
                 }
                 else {
@@ -132,8 +126,7 @@ namespace App.SqlBuilders {
                         // schema passes through unchanged, so a null schema asks each database for
                         // all of its schemas and needs each database's State to be 3.
                         ResultList<EvdeFen.Sql.SchemaInfo> schemas = entry.FindSchemas(schema, options);
-                        flag = (schemas == null);
-                        if (flag) {
+                        if (schemas == null) {
                             result = null;
                             return result;
                         }
@@ -145,8 +138,7 @@ namespace App.SqlBuilders {
             else {
                 DatabaseEntry entry = this.GetOrAddDatabase(database);
                 ResultList<EvdeFen.Sql.SchemaInfo> schemas = entry.FindSchemas(schema, options);
-                flag = (schemas == null);
-                if (flag) {
+                if (schemas == null) {
                     result = null;
                 }
                 else {
@@ -166,11 +158,9 @@ namespace App.SqlBuilders {
         /// </summary>
         public ResultList<EvdeFen.Sql.TableInfo> GetTables(string database, string schema, string table, int options) {
             ResultList<EvdeFen.Sql.TableInfo> list = new ResultList<EvdeFen.Sql.TableInfo>();
-            bool flag = database == null;
             ResultList<EvdeFen.Sql.TableInfo> result;
-            if (flag) {
-                flag = (this.Stage != 3);
-                if (flag) {
+            if (database == null) {
+                if (this.Stage != 3) {
                     result = null;
                 }
                 else {
@@ -178,13 +168,11 @@ namespace App.SqlBuilders {
                     while (cursor.HasNext()) {
                         string text = (string)cursor.Next();
                         DatabaseEntry entry = this.Entries.Get(text);
-                        flag = (schema == null);
-                        if (flag) {
+                        if (schema == null) {
                             // A wildcard schema needs the database's own State to be 3, since only
                             // then is its schema list taken as complete; otherwise the whole call
                             // returns null.
-                            flag = (entry.GetState() != 3);
-                            if (flag) {
+                            if (entry.GetState() != 3) {
                                 result = null;
                                 return result;
                             }
@@ -195,15 +183,13 @@ namespace App.SqlBuilders {
                             ResultList<SchemaEntry> schemaEntries = entry.GetSchemaEntries();
                             for (int i = 0; i < schemaEntries.Count; i++) {
                                 SchemaEntry schemaEntry = schemaEntries[i];
-                                flag = (schemaEntry.TableState != 3);
-                                if (flag) {
+                                if (schemaEntry.TableState != 3) {
                                     incomplete = true;
                                 }
                                 // table passes through unchanged. With table null, a schema whose
                                 // TableState is not 3 returns null here and adds nothing.
                                 ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindTables(table, options);
-                                flag = (found != null);
-                                if (flag) {
+                                if (found != null) {
                                     list.AddRange(found);
                                 }
                             }
@@ -213,8 +199,7 @@ namespace App.SqlBuilders {
                             // if list.Count is 0 at this point. Because list is shared across the
                             // database loop, results from earlier databases also count in this
                             // check.
-                            flag = (incomplete && list.Count == 0);
-                            if (flag) {
+                            if (incomplete && list.Count == 0) {
                                 result = null;
                                 return result;
                             }
@@ -225,8 +210,7 @@ namespace App.SqlBuilders {
                             // returns null and ends the whole call with null.
                             SchemaEntry schemaEntry = entry.GetOrAddSchema(schema);
                             ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindTables(table, options);
-                            flag = (found == null);
-                            if (flag) {
+                            if (found == null) {
                                 result = null;
                                 return result;
                             }
@@ -240,10 +224,8 @@ namespace App.SqlBuilders {
                 // Same rules as the wildcard-database branch, applied to the single entry from
                 // GetOrAddDatabase, so an unknown database is added with State 1.
                 DatabaseEntry entry = this.GetOrAddDatabase(database);
-                flag = (schema == null);
-                if (flag) {
-                    flag = (entry.GetState() != 3);
-                    if (flag) {
+                if (schema == null) {
+                    if (entry.GetState() != 3) {
                         result = null;
                     }
                     else {
@@ -251,21 +233,18 @@ namespace App.SqlBuilders {
                         ResultList<SchemaEntry> schemaEntries = entry.GetSchemaEntries();
                         for (int i = 0; i < schemaEntries.Count; i++) {
                             SchemaEntry schemaEntry = schemaEntries[i];
-                            flag = (schemaEntry.TableState != 3);
-                            if (flag) {
+                            if (schemaEntry.TableState != 3) {
                                 incomplete = true;
                             }
                             ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindTables(table, options);
-                            flag = (found != null);
-                            if (flag) {
+                            if (found != null) {
                                 list.AddRange(found);
                             }
                         }
                         // Here list holds only this database's results. An incomplete schema set
                         // with nothing found yields null, while any hit returns the partial list
                         // without marking it partial.
-                        flag = (incomplete && list.Count == 0);
-                        if (flag) {
+                        if (incomplete && list.Count == 0) {
                             result = null;
                         }
                         else {
@@ -278,8 +257,7 @@ namespace App.SqlBuilders {
                     // returns null and leaves an empty SchemaEntry behind.
                     SchemaEntry schemaEntry = entry.GetOrAddSchema(schema);
                     ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindTables(table, options);
-                    flag = (found == null);
-                    if (flag) {
+                    if (found == null) {
                         result = null;
                     }
                     else {
@@ -297,11 +275,9 @@ namespace App.SqlBuilders {
         /// </summary>
         public ResultList<EvdeFen.Sql.TableInfo> GetViews(string database, string schema, string view, int options) {
             ResultList<EvdeFen.Sql.TableInfo> list = new ResultList<EvdeFen.Sql.TableInfo>();
-            bool flag = database == null;
             ResultList<EvdeFen.Sql.TableInfo> result;
-            if (flag) {
-                flag = (this.Stage != 3);
-                if (flag) {
+            if (database == null) {
+                if (this.Stage != 3) {
                     result = null;
                 }
                 else {
@@ -309,10 +285,8 @@ namespace App.SqlBuilders {
                     while (cursor.HasNext()) {
                         string text = (string)cursor.Next();
                         DatabaseEntry entry = this.Entries.Get(text);
-                        flag = (schema == null);
-                        if (flag) {
-                            flag = (entry.GetState() != 3);
-                            if (flag) {
+                        if (schema == null) {
+                            if (entry.GetState() != 3) {
                                 result = null;
                                 return result;
                             }
@@ -322,20 +296,17 @@ namespace App.SqlBuilders {
                                 SchemaEntry schemaEntry = schemaEntries[i];
                                 // Only ViewState matters here; a schema whose tables are fully
                                 // cached can still make the view result incomplete.
-                                flag = (schemaEntry.ViewState != 3);
-                                if (flag) {
+                                if (schemaEntry.ViewState != 3) {
                                     incomplete = true;
                                 }
                                 ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindViews(view, options);
-                                flag = (found != null);
-                                if (flag) {
+                                if (found != null) {
                                     list.AddRange(found);
                                 }
                             }
                             // As with tables, list is shared across databases, so a hit in an
                             // earlier database keeps this check from returning null.
-                            flag = (incomplete && list.Count == 0);
-                            if (flag) {
+                            if (incomplete && list.Count == 0) {
                                 result = null;
                                 return result;
                             }
@@ -345,8 +316,7 @@ namespace App.SqlBuilders {
                             // database without a cached answer makes the whole result null.
                             SchemaEntry schemaEntry = entry.GetOrAddSchema(schema);
                             ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindViews(view, options);
-                            flag = (found == null);
-                            if (flag) {
+                            if (found == null) {
                                 result = null;
                                 return result;
                             }
@@ -358,10 +328,8 @@ namespace App.SqlBuilders {
             }
             else {
                 DatabaseEntry entry = this.GetOrAddDatabase(database);
-                flag = (schema == null);
-                if (flag) {
-                    flag = (entry.GetState() != 3);
-                    if (flag) {
+                if (schema == null) {
+                    if (entry.GetState() != 3) {
                         result = null;
                     }
                     else {
@@ -369,20 +337,17 @@ namespace App.SqlBuilders {
                         ResultList<SchemaEntry> schemaEntries = entry.GetSchemaEntries();
                         for (int i = 0; i < schemaEntries.Count; i++) {
                             SchemaEntry schemaEntry = schemaEntries[i];
-                            flag = (schemaEntry.ViewState != 3);
-                            if (flag) {
+                            if (schemaEntry.ViewState != 3) {
                                 incomplete = true;
                             }
                             ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindViews(view, options);
-                            flag = (found != null);
-                            if (flag) {
+                            if (found != null) {
                                 list.AddRange(found);
                             }
                         }
                         // An incomplete schema set returns null only when no schema produced a
                         // view; otherwise the views found so far are returned.
-                        flag = (incomplete && list.Count == 0);
-                        if (flag) {
+                        if (incomplete && list.Count == 0) {
                             result = null;
                         }
                         else {
@@ -393,8 +358,7 @@ namespace App.SqlBuilders {
                 else {
                     SchemaEntry schemaEntry = entry.GetOrAddSchema(schema);
                     ResultList<EvdeFen.Sql.TableInfo> found = schemaEntry.FindViews(view, options);
-                    flag = (found == null);
-                    if (flag) {
+                    if (found == null) {
                         result = null;
                     }
                     else {
@@ -412,11 +376,9 @@ namespace App.SqlBuilders {
         /// </summary>
         public ResultList<EvdeFen.Sql.SpInfo> GetProcedures(string database, string schema, string procedure, int options) {
             ResultList<EvdeFen.Sql.SpInfo> list = new ResultList<EvdeFen.Sql.SpInfo>();
-            bool flag = database == null;
             ResultList<EvdeFen.Sql.SpInfo> result;
-            if (flag) {
-                flag = (this.Stage != 3);
-                if (flag) {
+            if (database == null) {
+                if (this.Stage != 3) {
                     result = null;
                 }
                 else {
@@ -424,10 +386,8 @@ namespace App.SqlBuilders {
                     while (cursor.HasNext()) {
                         string text = (string)cursor.Next();
                         DatabaseEntry entry = this.Entries.Get(text);
-                        flag = (schema == null);
-                        if (flag) {
-                            flag = (entry.GetState() != 3);
-                            if (flag) {
+                        if (schema == null) {
+                            if (entry.GetState() != 3) {
                                 result = null;
                                 return result;
                             }
@@ -437,20 +397,17 @@ namespace App.SqlBuilders {
                                 SchemaEntry schemaEntry = schemaEntries[i];
                                 // Only ProcedureState matters here; the table and view states of
                                 // the same schema are ignored.
-                                flag = (schemaEntry.ProcedureState != 3);
-                                if (flag) {
+                                if (schemaEntry.ProcedureState != 3) {
                                     incomplete = true;
                                 }
                                 ResultList<EvdeFen.Sql.SpInfo> found = schemaEntry.FindProcedures(procedure, options);
-                                flag = (found != null);
-                                if (flag) {
+                                if (found != null) {
                                     list.AddRange(found);
                                 }
                             }
                             // The shared list means procedures found in earlier databases also
                             // count toward the list.Count check.
-                            flag = (incomplete && list.Count == 0);
-                            if (flag) {
+                            if (incomplete && list.Count == 0) {
                                 result = null;
                                 return result;
                             }
@@ -458,8 +415,7 @@ namespace App.SqlBuilders {
                         else {
                             SchemaEntry schemaEntry = entry.GetOrAddSchema(schema);
                             ResultList<EvdeFen.Sql.SpInfo> found = schemaEntry.FindProcedures(procedure, options);
-                            flag = (found == null);
-                            if (flag) {
+                            if (found == null) {
                                 result = null;
                                 return result;
                             }
@@ -471,10 +427,8 @@ namespace App.SqlBuilders {
             }
             else {
                 DatabaseEntry entry = this.GetOrAddDatabase(database);
-                flag = (schema == null);
-                if (flag) {
-                    flag = (entry.GetState() != 3);
-                    if (flag) {
+                if (schema == null) {
+                    if (entry.GetState() != 3) {
                         result = null;
                     }
                     else {
@@ -482,20 +436,17 @@ namespace App.SqlBuilders {
                         ResultList<SchemaEntry> schemaEntries = entry.GetSchemaEntries();
                         for (int i = 0; i < schemaEntries.Count; i++) {
                             SchemaEntry schemaEntry = schemaEntries[i];
-                            flag = (schemaEntry.ProcedureState != 3);
-                            if (flag) {
+                            if (schemaEntry.ProcedureState != 3) {
                                 incomplete = true;
                             }
                             ResultList<EvdeFen.Sql.SpInfo> found = schemaEntry.FindProcedures(procedure, options);
-                            flag = (found != null);
-                            if (flag) {
+                            if (found != null) {
                                 list.AddRange(found);
                             }
                         }
                         // Null here means at least one schema lacked procedure state 3 and no
                         // schema produced anything; a single hit returns the list instead.
-                        flag = (incomplete && list.Count == 0);
-                        if (flag) {
+                        if (incomplete && list.Count == 0) {
                             result = null;
                         }
                         else {
@@ -506,8 +457,7 @@ namespace App.SqlBuilders {
                 else {
                     SchemaEntry schemaEntry = entry.GetOrAddSchema(schema);
                     ResultList<EvdeFen.Sql.SpInfo> found = schemaEntry.FindProcedures(procedure, options);
-                    flag = (found == null);
-                    if (flag) {
+                    if (found == null) {
                         result = null;
                     }
                     else {
@@ -559,8 +509,7 @@ namespace App.SqlBuilders {
         public void AddSchema(EvdeFen.Sql.SchemaInfo schemaInfo) {
             string schemaName = schemaInfo.GetSchemaName();
             string text = CatalogItem.ToKey(schemaName);
-            bool flag = !this.schemas.ContainsKey(text);
-            if (flag) {
+            if (!this.schemas.ContainsKey(text)) {
                 this.schemas.Put(text, new SchemaEntry(schemaInfo, base.SourceName, base.DefaultName));
             }
             else {
@@ -576,17 +525,14 @@ namespace App.SqlBuilders {
         /// is missing and State is not 3.
         /// </summary>
         public ResultList<EvdeFen.Sql.SchemaInfo> FindSchemas(string schema, int options) {
-            bool flag = this.BypassesCache(options);
             ResultList<EvdeFen.Sql.SchemaInfo> result;
-            if (flag) {
+            if (this.BypassesCache(options)) {
                 result = null;
             }
             else {
                 ResultList<EvdeFen.Sql.SchemaInfo> list = new ResultList<EvdeFen.Sql.SchemaInfo>();
-                flag = (schema == null);
-                if (flag) {
-                    flag = (this.State != 3);
-                    if (flag) {
+                if (schema == null) {
+                    if (this.State != 3) {
                         result = null;
                     }
                     else {
@@ -603,13 +549,11 @@ namespace App.SqlBuilders {
                     string text = CatalogItem.ToKey(schema);
                     // A missing key counts as an answer only when State is 3; otherwise the schema
                     // may exist but is not cached yet.
-                    flag = (!this.schemas.ContainsKey(text) && this.State != 3);
-                    if (flag) {
+                    if (!this.schemas.ContainsKey(text) && this.State != 3) {
                         result = null;
                     }
                     else {
-                        flag = this.schemas.ContainsKey(text);
-                        if (flag) {
+                        if (this.schemas.ContainsKey(text)) {
                             list.Add(this.schemas.Get(text).GetSchemaInfo());
                         }
                         result = list;
@@ -627,9 +571,8 @@ namespace App.SqlBuilders {
         public SchemaEntry GetOrAddSchema(string schema) {
             SchemaEntry schemaEntry = null;
             string text = CatalogItem.ToKey(schema);
-            bool flag = this.schemas.ContainsKey(text);
             SchemaEntry result;
-            if (flag) {
+            if (this.schemas.ContainsKey(text)) {
                 schemaEntry = this.schemas.Get(text);
                 result = schemaEntry;
             }
@@ -673,8 +616,7 @@ namespace App.SqlBuilders {
             this.schemaInfo = schemaInfo;
             // A SchemaInfo without a schema name takes its key from base.DefaultName instead of from the
             // name.
-            bool flag = (schemaInfo.GetSchemaName() == null);
-            if (flag) {
+            if (schemaInfo.GetSchemaName() == null) {
                 base.Key = CatalogItem.ToKey(base.DefaultName);
             }
             else {
@@ -701,8 +643,7 @@ namespace App.SqlBuilders {
         public void AddTable(EvdeFen.Sql.TableInfo tableInfo) {
             string tableName = tableInfo.GetTableName();
             string text = CatalogItem.ToKey(tableName);
-            bool flag = !this.Tables.ContainsKey(text);
-            if (flag) {
+            if (!this.Tables.ContainsKey(text)) {
                 this.Tables.Put(text, tableInfo);
             }
             else {
@@ -718,9 +659,8 @@ namespace App.SqlBuilders {
         /// </summary>
         public ResultList<EvdeFen.Sql.TableInfo> FindTables(string table, int options) {
             ObjectList items = Collect(table, options, this.TableState, this.Tables);
-            bool flag = (items != null);
             ResultList<EvdeFen.Sql.TableInfo> result;
-            if (flag) {
+            if (items != null) {
                 ResultList<EvdeFen.Sql.TableInfo> list = new ResultList<EvdeFen.Sql.TableInfo>();
                 for (int i = 0; i < items.Count; i++) {
                     EvdeFen.Sql.TableInfo tableInfo = (EvdeFen.Sql.TableInfo)items[i];
@@ -741,8 +681,7 @@ namespace App.SqlBuilders {
         public void AddView(EvdeFen.Sql.TableInfo tableInfo) {
             string tableName = tableInfo.GetTableName();
             string text = CatalogItem.ToKey(tableName);
-            bool flag = !this.Views.ContainsKey(text);
-            if (flag) {
+            if (!this.Views.ContainsKey(text)) {
                 this.Views.Put(text, tableInfo);
             }
             else {
@@ -756,9 +695,8 @@ namespace App.SqlBuilders {
         /// </summary>
         public ResultList<EvdeFen.Sql.TableInfo> FindViews(string view, int options) {
             ObjectList items = Collect(view, options, this.ViewState, this.Views);
-            bool flag = (items != null);
             ResultList<EvdeFen.Sql.TableInfo> result;
-            if (flag) {
+            if (items != null) {
                 ResultList<EvdeFen.Sql.TableInfo> list = new ResultList<EvdeFen.Sql.TableInfo>();
                 for (int i = 0; i < items.Count; i++) {
                     EvdeFen.Sql.TableInfo tableInfo = (EvdeFen.Sql.TableInfo)items[i];
@@ -779,8 +717,7 @@ namespace App.SqlBuilders {
         public void AddProcedure(EvdeFen.Sql.SpInfo spInfo) {
             string procedureName = spInfo.GetProcedureName();
             string text = CatalogItem.ToKey(procedureName);
-            bool flag = !this.Procedures.ContainsKey(text);
-            if (flag) {
+            if (!this.Procedures.ContainsKey(text)) {
                 this.Procedures.Put(text, spInfo);
             }
             else {
@@ -794,9 +731,8 @@ namespace App.SqlBuilders {
         /// </summary>
         public ResultList<EvdeFen.Sql.SpInfo> FindProcedures(string procedure, int options) {
             ObjectList items = Collect(procedure, options, this.ProcedureState, this.Procedures);
-            bool flag = (items != null);
             ResultList<EvdeFen.Sql.SpInfo> result;
-            if (flag) {
+            if (items != null) {
                 ResultList<EvdeFen.Sql.SpInfo> list = new ResultList<EvdeFen.Sql.SpInfo>();
                 for (int i = 0; i < items.Count; i++) {
                     EvdeFen.Sql.SpInfo spInfo = (EvdeFen.Sql.SpInfo)items[i];
@@ -821,22 +757,19 @@ namespace App.SqlBuilders {
             int num2 = num;
             switch (num2) {
                 case 4: {
-                    bool flag = (this.TableState != 3);
-                    if (flag) {
+                    if (this.TableState != 3) {
                         this.TableState = state;
                     }
                     break;
                 }
                 case 8: {
-                    bool flag = (this.ViewState != 3);
-                    if (flag) {
+                    if (this.ViewState != 3) {
                         this.ViewState = state;
                     }
                     break;
                 }
                 case 16: {
-                    bool flag = (this.ProcedureState != 3);
-                    if (flag) {
+                    if (this.ProcedureState != 3) {
                         this.ProcedureState = state;
                     }
                     break;
@@ -852,11 +785,9 @@ namespace App.SqlBuilders {
         /// </summary>
         private static ObjectList Collect(string name, int options, int state, ObjectMap map) {
             ObjectList items = new ObjectList();
-            bool flag = (name == null);
             ObjectList result;
-            if (flag) {
-                flag = (state != 3);
-                if (flag) {
+            if (name == null) {
+                if (state != 3) {
                     result = null;
                     return result;
                 }
@@ -870,15 +801,13 @@ namespace App.SqlBuilders {
             }
             else {
                 string text = CatalogItem.ToKey(name);
-                flag = (!map.ContainsKey(text) && state != 3);
-                if (flag) {
+                if (!map.ContainsKey(text) && state != 3) {
                     result = null;
                     return result;
                 }
                 // Reached when the key is present or state is 3, so a cached name yields one item
                 // even while state is not 3.
-                flag = map.ContainsKey(text);
-                if (flag) {
+                if (map.ContainsKey(text)) {
                     items.Add(map.Get(text));
                 }
             }
