@@ -123,8 +123,7 @@ namespace App.SqlBuilders {
     }
 
     internal MySqlMessenger GetMessenger() {
-      MySqlMessenger result = messenger;
-      return result;
+      return messenger;
     }
 
     internal void SetHost(string host) {
@@ -136,8 +135,7 @@ namespace App.SqlBuilders {
     }
 
     internal int GetClock() {
-      int result = clock;
-      return result;
+      return clock;
     }
 
     internal void SetTimeout(int value) {
@@ -145,8 +143,7 @@ namespace App.SqlBuilders {
     }
 
     internal int GetTimeout() {
-      int result = timeout;
-      return result;
+      return timeout;
     }
 
     /// <summary>
@@ -192,8 +189,7 @@ namespace App.SqlBuilders {
     /// </summary>
     public CharsetInfo GetCharsetById(int id) {
       string name = FindCollationName(id);
-      CharsetInfo charset = FindCharset(name);
-      return charset;
+      return FindCharset(name);
     }
 
     public void SetUnicodeCharset(string name) {
@@ -222,18 +218,15 @@ namespace App.SqlBuilders {
     }
 
     public CharsetInfo GetClientCharset() {
-      CharsetInfo result = clientCharset;
-      return result;
+      return clientCharset;
     }
 
     public Encoding GetClientEncoding() {
-      Encoding result = (clientCharset == null ? Encoding.GetEncoding("iso-8859-1") : clientCharset.GetEncoding());
-      return result;
+      return clientCharset == null ? Encoding.GetEncoding("iso-8859-1") : clientCharset.GetEncoding();
     }
 
     public Encoding GetUnicodeEncoding() {
-      Encoding result = (unicodeCharset == null ? Encoding.UTF8 : unicodeCharset.GetEncoding());
-      return result;
+      return unicodeCharset == null ? Encoding.UTF8 : unicodeCharset.GetEncoding();
     }
 
     public void ResetState() {

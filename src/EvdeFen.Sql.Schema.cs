@@ -493,13 +493,11 @@ namespace App.SqlBuilders {
         }
 
         public int GetState() {
-            int result = this.State;
-            return result;
+            return this.State;
         }
 
         public string GetName() {
-            string result = this.name;
-            return result;
+            return this.name;
         }
 
         /// <summary>
@@ -631,8 +629,7 @@ namespace App.SqlBuilders {
         }
 
         public EvdeFen.Sql.SchemaInfo GetSchemaInfo() {
-            EvdeFen.Sql.SchemaInfo result = this.schemaInfo;
-            return result;
+            return this.schemaInfo;
         }
 
         /// <summary>

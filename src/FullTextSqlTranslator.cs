@@ -21,13 +21,11 @@ namespace App.SqlBuilders {
             arguments.AddAll(parameters);
             arguments.Add(new EvdeFen.Sql.SqlValueExpression(new EvdeFen.Sql.SqlValue(EvdeFen.Sql.SqlValueType.STRING, mode)));
             EvdeFen.Sql.SqlFormulaColumn match = new EvdeFen.Sql.SqlFormulaColumn("MATCH", arguments);
-            EvdeFen.Sql.SqlConditionNode result = new EvdeFen.Sql.SqlCriteria(match, criteria.GetOperator(), "PREDICT TRUE", criteria.GetRight());
-            return result;
+            return new EvdeFen.Sql.SqlCriteria(match, criteria.GetOperator(), "PREDICT TRUE", criteria.GetRight());
           }
         }
       }
-      EvdeFen.Sql.SqlConditionNode fallback = base.TranslateCondition(criteria);
-      return fallback;
+      return base.TranslateCondition(criteria);
     }
     /// <summary>
     /// NATURAL and BOOLEAN are tested through EqualsIgnoreCase. A value for which IsNullOrEmpty is true also yields natural

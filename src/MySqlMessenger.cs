@@ -173,8 +173,7 @@ namespace App.SqlBuilders {
           logger.Log(3, "MySqlMessenger", "Receive End.");
         }
       }
-      PacketQueue result = lastPackets;
-      return result;
+      return lastPackets;
     }
 
     public PacketQueue SendData(byte[] data,
@@ -216,8 +215,7 @@ namespace App.SqlBuilders {
     }
 
     public string GetSocketSetting(string name) {
-      string value = socket.Config(name);
-      return value;
+      return socket.Config(name);
     }
 
     public void SetSocketValue(string value) {
@@ -289,8 +287,7 @@ namespace App.SqlBuilders {
     }
 
     public int GetSocketTimeout() {
-      int value = socket.GetTimeout();
-      return value;
+      return socket.GetTimeout();
     }
 
     public void WriteSocket(byte[] data) {
@@ -298,8 +295,7 @@ namespace App.SqlBuilders {
     }
 
     public int GetSentLength() {
-      int value = socket.GetSentLength();
-      return value;
+      return socket.GetSentLength();
     }
 
     /// <summary>

@@ -24,8 +24,7 @@ namespace App.SqlBuilders {
     }
 
     public byte[] Read(bool receive) {
-      byte[] packet = ReadPacket(receive, false);
-      return packet;
+      return ReadPacket(receive, false);
     }
 
     /// <summary>
@@ -41,8 +40,7 @@ namespace App.SqlBuilders {
         if (!peek) {
           packets.RemoveFirst();
         }
-        byte[] result = first;
-        return result;
+        return first;
       }
       else if (true == receive) {
         PacketQueue received = messenger.ReceivePackets();
@@ -56,8 +54,7 @@ namespace App.SqlBuilders {
     /// Returns the live list, so changes made through it affect this queue.
     /// </summary>
     public System.Collections.Generic.LinkedList<byte[]> GetPackets() {
-      System.Collections.Generic.LinkedList<byte[]> result = packets;
-      return result;
+      return packets;
     }
   }
 }
