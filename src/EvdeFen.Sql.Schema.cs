@@ -750,9 +750,7 @@ namespace App.SqlBuilders {
         /// once it has reached 3.
         /// </summary>
         public void SetFlag(int kind, int state) {
-            int num = kind;
-            int num2 = num;
-            switch (num2) {
+            switch (kind) {
                 case 4: {
                     if (this.TableState != 3) {
                         this.TableState = state;
