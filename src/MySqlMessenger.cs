@@ -100,7 +100,7 @@ namespace App.SqlBuilders {
               logger.LogData(100, "MySqlMessenger.FireDataIn", data, -1);
             }
             assembler.Append(data);
-            if (true == assembler.IsComplete()) {
+            if (assembler.IsComplete()) {
               state = 1;
             }
             else
@@ -195,7 +195,7 @@ namespace App.SqlBuilders {
         logger.Log(3, "MySqlMessenger", "Sent Length: " + this.GetSentLength());
       }
       // Without waiting, null is returned and the reply is left for a later ReceivePackets call.
-      if (true == waitForReply) {
+      if (waitForReply) {
         if (logger != null) {
           logger.Log(3, "MySqlMessenger", "Sent Wait Single Reply.");
         }
@@ -269,13 +269,13 @@ namespace App.SqlBuilders {
     public void SetFlushOnWrite(bool enabled) {
       if (enabled) {
         socket.SetFlushOnWrite(enabled);
-        if (true == buffered) {
+        if (buffered) {
           socket.Flush();
         }
       }
       else
       {
-        if (true == buffered) {
+        if (buffered) {
           socket.Flush();
         }
         socket.SetFlushOnWrite(enabled);

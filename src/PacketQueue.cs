@@ -7,11 +7,11 @@ using System.Collections.Generic;
 namespace App.SqlBuilders {
   internal class PacketQueue {
     private MySqlMessenger messenger;
-    private System.Collections.Generic.LinkedList<byte[]> packets;
+    private LinkedList<byte[]> packets;
 
 
     public PacketQueue() {
-      packets = new System.Collections.Generic.LinkedList<byte[]>();
+      packets = new LinkedList<byte[]>();
     }
 
     internal PacketQueue(MySqlMessenger owner) {
@@ -42,7 +42,7 @@ namespace App.SqlBuilders {
         }
         return first;
       }
-      else if (true == receive) {
+      else if (receive) {
         PacketQueue received = messenger.ReceivePackets();
         packets = received.packets;
         return ReadPacket(false, peek);
@@ -53,7 +53,7 @@ namespace App.SqlBuilders {
     /// <summary>
     /// Returns the live list, so changes made through it affect this queue.
     /// </summary>
-    public System.Collections.Generic.LinkedList<byte[]> GetPackets() {
+    public LinkedList<byte[]> GetPackets() {
       return packets;
     }
   }
